@@ -1,0 +1,9 @@
+namespace RENTELIO.Domain.Operations
+{
+	public interface IServerAssignment : IEntity
+	{
+		IEnvironment Environment { get; }
+		IServer Server { get; }
+		IServerRole ServerRole { get; }
+	}
+}

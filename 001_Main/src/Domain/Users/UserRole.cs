@@ -1,0 +1,13 @@
+namespace RENTELIO.Domain.Users
+{
+	public enum UserRole
+	{
+	    Architect,
+	    Developer,
+	    Manager,
+	    Operator,
+	    ComponentManager,
+		ReleaseManager,
+		EnvironmentManager,
+    }
+}

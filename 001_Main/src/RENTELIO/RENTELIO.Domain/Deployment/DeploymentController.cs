@@ -1,0 +1,13 @@
+namespace RENTELIO.Domain.Infrastructure
+{
+    using NailsFramework.Persistence;
+
+    public class DeploymentController : Model<DeploymentController>
+    {
+        public DeploymentController()
+        {
+            
+        }
+
+    }
+}

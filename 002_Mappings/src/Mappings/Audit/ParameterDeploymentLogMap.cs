@@ -1,0 +1,11 @@
+using System;
+using FluentNHibernate.Mapping;
+using RENTELIO.Domain.Audit;
+
+namespace RENTELIO.Domain.Persistence.Mappings.Audit
+{
+	public class ParameterDeploymentLogMap : EntityMap<ParameterDeploymentLog>
+	{
+		public const string DiscriminatorColumn = "Type";
+	}
+}

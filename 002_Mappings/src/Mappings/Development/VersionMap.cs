@@ -1,0 +1,9 @@
+using RENTELIO.Domain.Development;
+
+namespace RENTELIO.Domain.Persistence.Mappings.Development
+{
+	public class VersionMap : DescribedEntityMap<Version>
+	{
+		public const string DependenciesMapTable = "VersionComponentDependencies";
+	}
+}

@@ -1,0 +1,60 @@
+namespace RENTELIO.Execution.Agent
+{
+	using System;
+	using System.Collections.Generic;
+	using System.Linq;
+	using System.Text;
+	using RENTELIO.Execution.Support.Contracts;
+	using RENTELIO.Execution.Support.Information;
+	using RENTELIO.Execution.Support.Scripting;
+	using RENTELIO.Execution.Support.TemplateHandling;
+
+	internal class ActivationScriptExecuter : BaseScriptExecuter<LocationActivationScript, ActivationScriptStep>
+	{
+		public ActivationScriptExecuter(LocationActivationScript script)
+			: base(script)
+		{ }
+
+		protected override void ExecuteStep(ActivationScriptStep step, StringBuilder detailsBuilder)
+		{
+			this.AppendMessage(detailsBuilder, "Started activation of Component: {0}", step.Component.Name);
+
+			var templateHandler = TemplateHandlerFactory.Instance.CreateTemplateHandler(step.Template.Type);
+			templateHandler.ExecuteTemplate(step.Template, step.ParameterValues, this.GetGeneralAdditionalParameterValues().Concat(this.GetSpecificAdditionalParameterValues(step)), step.TargetServers, detailsBuilder);
+
+			this.AppendMessage(detailsBuilder, "Ended activation of Component: {0}", step.Component.Name);
+		}
+
+		private IEnumerable<ParameterValueInfo> GetSpecificAdditionalParameterValues(ActivationScriptStep step)
+		{
+			var additionalParameterValues = new List<ParameterValueInfo>();
+
+			additionalParameterValues.Add(ParameterValueInfo.CreateAdditionalParameterValue("ComponentName", step.Component.Name));
+
+			return additionalParameterValues;
+		}
+
+		protected override void OnExecutionStarted(LocationActivationScript script, StringBuilder detailsBuilder)
+		{
+			this.AppendMessage(detailsBuilder, "Started Activation");
+		}
+
+		protected override void OnExecutionEnded(LocationActivationScript script, string details, bool error)
+		{
+			IControllerService controllerService = this.ControllerServiceProxyFactory.Create();
+
+			try
+			{
+				controllerService.NotifyActivationCompleted(script.DeploymentUniqueIdentifier, script.LocationId, details, error);
+			}
+			catch (Exception ex)
+			{
+				this.NotifyControllerCommnunicationError(ex);
+			}
+			finally
+			{
+				this.ControllerServiceProxyFactory.Dispose(controllerService);
+			}
+		}
+	}
+}

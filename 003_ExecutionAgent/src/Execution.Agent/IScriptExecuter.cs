@@ -1,0 +1,7 @@
+namespace RENTELIO.Execution.Agent
+{
+	internal interface IScriptExecuter
+	{
+		void Execute();
+	}
+}

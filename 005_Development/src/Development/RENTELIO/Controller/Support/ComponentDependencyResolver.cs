@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using RENTELIO.Domain.Development;
+using QuickGraph;
+using QuickGraph.Algorithms;
+
+namespace RENTELIO.Execution.Controller.Support
+{
+  internal sealed class ComponentDependencyResolver
+  {
+    private IEnumerable<IComponent> dependencyGraphTopologicallySorted;
+
+    private AdjacencyGraph<IComponent, Edge<IComponent>> CreateDependencyGraph(
+      IEnumerable<IVersion> affectedVersions) {
+      AdjacencyGraph<IComponent, Edge<IComponent>> graph =
+        new AdjacencyGraph<IComponent, Edge<IComponent>>();
+      graph.AddVertexRange(affectedVersions.Select(x => x.Component));
+      foreach (IVersion version in affectedVersions)
+      {
+        foreach (IComponent dependantComponent in version.DependsOn)
+        {
+          if (graph.ContainsVertex(dependantComponent))
+          {
+            graph.AddEdge(new Edge<IComponent>(version.Component,
+              dependantComponent));
+          }
+        }
+      }
+      return graph;
+    }
+
+    public ComponentDependencyResolver(IEnumerable<IVersion> affectedVersions) {
+      AdjacencyGraph<IComponent, Edge<IComponent>> dependencyGraph =
+        this.CreateDependencyGraph(affectedVersions);
+      this.dependencyGraphTopologicallySorted =
+        dependencyGraph.TopologicalSort();
+      dependencyGraph.Clear();
+    }
+
+    public IEnumerable<IComponent> GetActivationSequence() {
+      return this.dependencyGraphTopologicallySorted.Reverse();
+    }
+
+    public IEnumerable<IComponent> GetDeactivationSequence() {
+      return this.dependencyGraphTopologicallySorted;
+    }
+  }
+}

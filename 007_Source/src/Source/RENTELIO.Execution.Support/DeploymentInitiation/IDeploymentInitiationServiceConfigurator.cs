@@ -1,0 +1,8 @@
+namespace RENTELIO.Execution.Support.DeploymentInitiation
+{
+    public interface IDeploymentInitiationServiceConfigurator
+    {
+        void SetUp();
+        void TearDown();
+    }
+}

@@ -1,0 +1,8 @@
+namespace RENTELIO.Execution.Support.PackageRegistration
+{
+    public interface IPackageRegistrationServiceConfigurator
+    {
+        void SetUp();
+        void TearDown();
+    }
+}

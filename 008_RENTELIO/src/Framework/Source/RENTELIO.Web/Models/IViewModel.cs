@@ -1,0 +1,7 @@
+namespace RENTELIO.Web.Models
+{
+    public interface IViewModel
+    {
+        int Id { get; set; }
+    }
+}
