@@ -9,5 +9,7 @@ namespace RENTELIO.Domain.Users
 	    ComponentManager,
 		ReleaseManager,
 		EnvironmentManager,
+		Administrator,
+		Readonly,
     }
 }

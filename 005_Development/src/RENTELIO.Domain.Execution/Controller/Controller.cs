@@ -62,8 +62,8 @@ namespace RENTELIO.Execution.Controller
             if (responsible == null)
                 throw new InvalidDeploymentInitiationException("Responsible User");
 
-            if (!(responsible.Is(UserRole.LocalAdministrator) || responsible.Is(UserRole.GlobalAdministrator)))
-                throw new UserActionUnauthorizedException("deployment initiation", UserRole.LocalAdministrator, UserRole.GlobalAdministrator);
+            if (!(responsible.Is(UserRole.EnvironmentManager) || responsible.Is(UserRole.Administrator)))
+                throw new UserActionUnauthorizedException("deployment initiation", UserRole.EnvironmentManager, UserRole.Administrator);
 
             var versionsWithoutPackage = release.Versions.Where(x => x.ActivePackage == null);
             if (versionsWithoutPackage.Count() > 0)

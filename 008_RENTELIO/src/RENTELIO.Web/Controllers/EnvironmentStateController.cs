@@ -14,7 +14,7 @@ namespace RENTELIO.Web.Controllers
     using RENTELIO.Web.Support;
     using RENTELIO.Domain.Users;    
 
-    [RENTELIOAuthorize(UserRole.Administrator, UserRole.Operator, UserRole.Developer, UserRole.Release)]
+    [RENTELIOAuthorize(UserRole.Administrator, UserRole.Operator, UserRole.Developer, UserRole.ReleaseManager)]
     public class EnvironmentStateController : NailsController
     {
         [Inject]

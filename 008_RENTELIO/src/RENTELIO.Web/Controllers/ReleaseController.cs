@@ -16,7 +16,7 @@ namespace RENTELIO.Web.Controllers
     using NailsFramework.Persistence;
     using RENTELIO.Web.Support;
 
-    [RENTELIOAuthorize(UserRole.Operator, UserRole.Release)]
+    [RENTELIOAuthorize(UserRole.Operator, UserRole.ReleaseManager)]
     public class ReleaseController : BaseCRUDController<IRelease, Release, ReleaseViewModel>
     {
         [Inject]

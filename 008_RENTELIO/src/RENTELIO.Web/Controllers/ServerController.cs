@@ -17,7 +17,7 @@ namespace RENTELIO.Web.Controllers
     using RENTELIO.Domain.Users;
 
 
-    [RENTELIOAuthorize(UserRole.Operator, UserRole.Owner)]
+    [RENTELIOAuthorize(UserRole.Operator, UserRole.Architect)]
     public class ServerController : AjaxEnabledBaseCRUDController<IServer, Server, ServerViewModel>
     {
         [Inject]

@@ -1,4 +1,3 @@
-using RENTELIO.Support.Support.Extensions;
 using System.Reflection;
 using RENTELIO.Support.Exceptions;
 using System;
@@ -9,7 +8,6 @@ namespace RENTELIO.Web.Controllers
     using System.Web.Mvc;
     using RENTELIO.Domain;
     using RENTELIO.Support.Exceptions;
-    using RENTELIO.Support.Support.Extensions;
     using RENTELIO.Web.Models;
     using NailsFramework.IoC;
     using NailsFramework.Persistence;

@@ -72,7 +72,7 @@ namespace RENTELIO.Domain.Audit
         	if (Status != DeploymentStatus.Started)
 				throw new InvalidActionException(string.Format("mark the deployment end when it's in {0} status", Status));
         	
-        	Status = (successfull ? DeploymentStatus.Successfull : DeploymentStatus.Failed);
+        	Status = (successfull ? DeploymentStatus.Succeeded : DeploymentStatus.Failed);
         	EndTimestamp = ApplicationDateTime.Now;
         }
         

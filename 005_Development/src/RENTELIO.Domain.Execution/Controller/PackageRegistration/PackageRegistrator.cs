@@ -57,10 +57,10 @@ namespace RENTELIO.Execution.Controller.PackageRegistration
             if (responsible == null)
                 throw new InvalidPackageRegistrationException("User Responsible");
 
-            if (!(responsible.Is(UserRole.PackageResponsible) ||
-                  responsible.Is(UserRole.ProductionLineManager) || responsible.Is(UserRole.GlobalAdministrator)))
-                throw new UserActionUnauthorizedException("package registration", UserRole.PackageResponsible,
-                    UserRole.ProductionLineManager, UserRole.GlobalAdministrator);
+            if (!(responsible.Is(UserRole.Developer) ||
+                  responsible.Is(UserRole.Manager) || responsible.Is(UserRole.Administrator)))
+                throw new UserActionUnauthorizedException("package registration", UserRole.Developer,
+                    UserRole.Manager, UserRole.Administrator);
 
             packageType.CreatePackage(version, content, comments, true);
         }

@@ -16,7 +16,7 @@ using Version = RENTELIO.Domain.Development.Version;
 
 namespace RENTELIO.Web.Controllers
 {
-    [RENTELIOAuthorize(UserRole.Admin, UserRole.Editor, UserRole.Manager, UserRole.Release)]
+    [RENTELIOAuthorize(UserRole.Administrator, UserRole.ComponentManager, UserRole.Manager, UserRole.ReleaseManager)]
     public class ComponentController : AjaxEnabledBaseCRUDController<IComponent, Component, ComponentViewModel>
     {
         [Inject]
@@ -123,7 +123,7 @@ namespace RENTELIO.Web.Controllers
         {
             get
             {
-                return Releases.Where(x => x.Status == ReleaseStatus.Planned || x.Status == ReleaseStatus.Started);
+                return Releases.Where(x => x.Status == ReleaseStatus.Planned || x.Status == ReleaseStatus.Active);
             }
         }
 

@@ -12,7 +12,7 @@ using RENTELIO.Web.Support;
 
 namespace RENTELIO.Web.Controllers
 {
-    [RENTELIOAuthorize(UserRole.Editor, UserRole.Operations)]
+    [RENTELIOAuthorize(UserRole.EnvironmentManager, UserRole.Operator)]
     public class EnvironmentController : AjaxEnabledBaseCRUDController<IEnvironment, Domain.Operations.Environment, EnvironmentViewModel>
     {
         [Inject]

@@ -10,7 +10,7 @@ using RENTELIO.Domain.Infrastructure;
 
 namespace RENTELIO.Web.Controllers
 {
-    [RENTELIOAuthorize(UserRole.ItOperations, UserRole.Administrator)]
+    [RENTELIOAuthorize(UserRole.Operator, UserRole.Administrator)]
     public class LocationController : BaseCRUDController<ILocation, Location, LocationViewModel>
     {
 

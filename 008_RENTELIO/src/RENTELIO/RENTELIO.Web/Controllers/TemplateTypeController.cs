@@ -8,7 +8,7 @@ using RENTELIO.Web.Support;
 
 namespace RENTELIO.Web.Controllers
 {
-    [RENTELIOAuthorize(UserRole.Administrator, UserRole.DeploymentManager)]
+    [RENTELIOAuthorize(UserRole.Administrator, UserRole.Architect)]
     public class TemplateTypeController : BaseCRUDController<ITemplateType, TemplateType, TemplateTypeViewModel>
     {
         protected override TemplateType CreateModel(TemplateTypeViewModel viewModel)

@@ -3,12 +3,11 @@ using System.Linq;
 using System.Web;
 using System.Web.Security;
 using NailsFramework.Persistence;
-using NailsFramework.Nails;
+using NailsFramework;
 using RENTELIO.Domain.Users;
 using RENTELIO.Domain.Infrastructure;
 using RENTELIO.Domain.Operations;
 using RENTELIO.Domain.Development;
-using NailsFramework.Util;
 using System.Configuration.Provider;
 
 namespace RENTELIO.Web.Support
@@ -28,7 +27,7 @@ namespace RENTELIO.Web.Support
 
         public RoleProvider()
         {
-            Users = ObjectFactory.GetObject<IBag<User>>();
+            Users = Nails.ObjectFactory.GetObject<IBag<User>>();
         }
 
         private User GetUser(String username)

@@ -2,7 +2,6 @@ using System;
 using RENTELIO.Domain;
 using RENTELIO.Domain.Infrastructure;
 using RENTELIO.Domain.Operations;
-using RENTELIO.Support.Extensions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System.ComponentModel.DataAnnotations;

@@ -7,7 +7,6 @@ using System;
 using System.Linq;
 using RENTELIO.Web.Support.TemplateContentEdition;
 using Newtonsoft.Json;
-using RENTELIO.Support.Extensions;
 using Newtonsoft.Json.Converters;
 using System.ComponentModel.DataAnnotations;
 using System.Web.Mvc;

@@ -1,0 +1,6 @@
+namespace RENTELIO.Domain.Audit
+{
+	public interface IDeactivationParameterDeploymentLog : IParameterDeploymentLog
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace RENTELIO.Domain.Infrastructure
+{
+	public interface IActivationTemplate : ITemplate
+	{
+	}
+}

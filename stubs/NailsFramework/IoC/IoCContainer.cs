@@ -1,0 +1,17 @@
+using System;
+
+namespace NailsFramework.IoC
+{
+    public abstract class IoCContainer
+    {
+        public abstract void Register(Type service, Type implementation, bool singleton);
+
+        public abstract void RegisterFactory(Type service, Func<object> factory, bool singleton);
+
+        public abstract void RegisterInstance(Type service, object instance);
+
+        public abstract void RegisterGeneric(Type openService, Type openImplementation);
+
+        public abstract object Resolve(Type service);
+    }
+}

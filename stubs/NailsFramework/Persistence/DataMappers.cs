@@ -1,0 +1,51 @@
+using System;
+using NHibernate;
+
+namespace NailsFramework.Persistence
+{
+    public interface IDataMapper
+    {
+        void Initialize();
+
+        ISession OpenSession();
+    }
+
+    /// <summary>Nails' data mapper handed on to NHibernate: the program's config file, then the Configure callbacks.</summary>
+    public class NHibernate : IDataMapper
+    {
+        private Action<global::NHibernate.Cfg.Configuration> configure = c => { };
+        private ISessionFactory sessionFactory;
+
+        public void Configure(Action<global::NHibernate.Cfg.Configuration> configure)
+        {
+            this.configure += configure;
+        }
+
+        public global::NHibernate.Cfg.Configuration Configuration { get; private set; }
+
+        public void Initialize()
+        {
+            Configuration = new global::NHibernate.Cfg.Configuration();
+            Configuration.Configure();
+            configure(Configuration);
+            sessionFactory = Configuration.BuildSessionFactory();
+        }
+
+        public ISession OpenSession()
+        {
+            return sessionFactory.OpenSession();
+        }
+    }
+
+    public class NullDataMapper : IDataMapper
+    {
+        public void Initialize()
+        {
+        }
+
+        public ISession OpenSession()
+        {
+            throw new InvalidOperationException("No data mapper is configured");
+        }
+    }
+}
