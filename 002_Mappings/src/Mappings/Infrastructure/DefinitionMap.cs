@@ -7,5 +7,11 @@ namespace RENTELIO.Domain.Persistence.Mappings.Infrastructure
 {
 	public class DefinitionMap : EntityMap<Domain.Infrastructure.Definition> {
 		public const string DiscriminatorColumn = "Type";		
+
+		public DefinitionMap()
+		{
+			DiscriminateSubClassesOnColumn(DiscriminatorColumn);
+			HasMany<ParameterValue>(x => x.ParameterValues).Access.CamelCaseField();
+		}
 	}
 }

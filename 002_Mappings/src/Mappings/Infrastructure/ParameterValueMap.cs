@@ -7,5 +7,13 @@ namespace RENTELIO.Domain.Persistence.Mappings.Infrastructure
 {
 	public class ParameterValueMap : EntityMap<ParameterValue> {
 		public const string DiscriminatorColumn = "Type";		
+
+		public ParameterValueMap()
+		{
+			DiscriminateSubClassesOnColumn(DiscriminatorColumn);
+			References(x => x.Parameter).Class<Parameter>();
+			References(x => x.Definition).Class<Domain.Infrastructure.Definition>();
+			Map(x => x.SerializedValue).CustomSqlType("text");
+		}
 	}
 }

@@ -7,6 +7,7 @@ namespace RENTELIO.Domain.Persistence.Mappings
 		protected EntityMap()
 		{
 			Id(x => x.Id);
+			Not.LazyLoad();
 		}
 	}
 
