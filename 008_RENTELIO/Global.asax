@@ -1,0 +1,1 @@
+<%@ Application Inherits="RENTELIO.Web.MvcApplication" Language="C#" %>
