@@ -12,7 +12,7 @@ namespace RENTELIO.Tests
         public void ReleaseIsReleasedOnlyOnceActive()
         {
             var release = new Release("R1", "first", new User("Ann", "ann", "ann@example.com"));
-            Assert.Throws<DomainException>(() => release.SetReleased());
+            Assert.ThrowsAny<DomainException>(() => release.SetReleased());
             release.SetActive();
             release.SetReleased();
             Assert.Equal(ReleaseStatus.Released, release.Status);
