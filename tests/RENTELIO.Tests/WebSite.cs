@@ -31,21 +31,26 @@ namespace RENTELIO.Tests
             if (RouteTable.Routes.Count == 0)
                 RouteTable.Routes.MapRoute("Default", "{controller}/{action}/{id}", new { controller = "Home", action = "Index", id = UrlParameter.Optional });
             ModelMetadataProviders.Current = new InterfaceCrawlerMetadataProvider();
+            ValueProviderFactories.Factories.Clear();
+            ValueProviderFactories.Factories.Add(new FormValues());
+            ValueProviderFactories.Factories.Add(new JsonValueProviderFactory());
+            ValueProviderFactories.Factories.Add(new RouteDataValueProviderFactory());
             ViewEngines.Engines.Clear();
             ViewEngines.Engines.Add(new RecordingViewEngine());
         }
 
-        /// <summary>Sends a request as the signed-in user: GET when form is null, else POST with the form's fields.</summary>
-        public static Response Request(string userName, string controller, string action, object id = null, IDictionary<string, string> form = null, bool ajax = false)
+        /// <summary>Sends a request as the signed-in user: GET when form and json are null, else POST with the form's
+        /// fields, or (as the knockout pages do) the JSON of the model by Ajax.</summary>
+        public static Response Request(string userName, string controller, string action, object id = null, IDictionary<string, string> form = null, string json = null)
         {
-            var context = new Context(userName, form, ajax);
+            var context = new Context(userName, form, json);
             var routeData = new RouteData(RouteTable.Routes[0], new MvcRouteHandler());
             routeData.Values["controller"] = controller;
             routeData.Values["action"] = action;
             if (id != null)
                 routeData.Values["id"] = id.ToString();
             var requestContext = new RequestContext(context, routeData);
-            var instance = (IController)ControllerBuilder.Current.GetControllerFactory().CreateController(requestContext, controller);
+            var instance = (IController)Activator.CreateInstance(typeof(MvcApplication).Assembly.GetType("RENTELIO.Web.Controllers." + controller + "Controller", true));
             instance.Execute(requestContext);
             return context.Result;
         }
@@ -66,13 +71,12 @@ namespace RENTELIO.Tests
             private readonly ResponseBase response;
             private readonly Hashtable items = new Hashtable();
 
-            public Context(string userName, IDictionary<string, string> form, bool ajax)
+            public Context(string userName, IDictionary<string, string> form, string json)
             {
                 Result = new Response();
-                request = new FakeRequest(form, ajax);
+                request = new FakeRequest(form, json);
                 response = new ResponseBase(Result);
-                var roles = userName == null ? new string[0] : new RoleProvider().GetRolesForUser(userName);
-                User = new GenericPrincipal(new GenericIdentity(userName ?? string.Empty, "Basic"), roles);
+                User = new SignedIn(userName);
             }
 
             public Response Result { get; private set; }
@@ -89,13 +93,16 @@ namespace RENTELIO.Tests
             private readonly NameValueCollection headers = new NameValueCollection();
             private readonly string method;
 
-            public FakeRequest(IDictionary<string, string> form, bool ajax)
+            private readonly string json;
+
+            public FakeRequest(IDictionary<string, string> form, string json)
             {
-                method = form == null ? "GET" : "POST";
+                this.json = json;
+                method = form == null && json == null ? "GET" : "POST";
                 if (form != null)
                     foreach (var field in form)
                         this.form[field.Key] = field.Value;
-                if (ajax)
+                if (json != null)
                     headers["X-Requested-With"] = "XMLHttpRequest";
             }
 
@@ -110,11 +117,13 @@ namespace RENTELIO.Tests
             public override string ApplicationPath { get { return "/"; } }
             public override string AppRelativeCurrentExecutionFilePath { get { return "~/"; } }
             public override string PathInfo { get { return string.Empty; } }
+            public override string Path { get { return "/"; } }
+            public override void ValidateInput() { }
             public override Uri Url { get { return new Uri("http://127.0.0.1/"); } }
             public override bool IsLocal { get { return true; } }
             public override bool IsAuthenticated { get { return true; } }
-            public override Stream InputStream { get { return new MemoryStream(); } }
-            public override string ContentType { get { return method == "POST" ? "application/x-www-form-urlencoded" : null; } set { } }
+            public override Stream InputStream { get { return new MemoryStream(System.Text.Encoding.UTF8.GetBytes(json ?? string.Empty)); } }
+            public override string ContentType { get { return json != null ? "application/json" : "application/x-www-form-urlencoded"; } set { } }
             public override HttpBrowserCapabilitiesBase Browser { get { return null; } }
             public override NameValueCollection Params { get { return form; } }
         }
@@ -132,7 +141,7 @@ namespace RENTELIO.Tests
             public override System.Text.Encoding ContentEncoding { get; set; }
             public override string RedirectLocation { get { return result.RedirectLocation; } set { result.RedirectLocation = value; } }
             public override TextWriter Output { get { return output; } }
-            public override HttpCachePolicyBase Cache { get { return null; } }
+            public override HttpCachePolicyBase Cache { get { return new CachePolicy(); } }
             public override bool TrySkipIisCustomErrors { get; set; }
             public override string ApplyAppPathModifier(string virtualPath) { return virtualPath; }
             public override void Redirect(string url, bool endResponse) { result.StatusCode = 302; result.RedirectLocation = url; }
@@ -143,6 +152,30 @@ namespace RENTELIO.Tests
             public override void Clear() { }
             public override void ClearContent() { }
             public override void End() { }
+        }
+
+        /// <summary>The signed-in user, whose roles the site's RoleProvider decides (as Mono's RolePrincipal asks it).</summary>
+        private class SignedIn : IPrincipal
+        {
+            public SignedIn(string userName) { Identity = new GenericIdentity(userName, "Basic"); }
+
+            public IIdentity Identity { get; private set; }
+
+            public bool IsInRole(string role) { return new RoleProvider().IsUserInRole(Identity.Name, role); }
+        }
+
+        private class FormValues : ValueProviderFactory
+        {
+            public override IValueProvider GetValueProvider(ControllerContext controllerContext)
+            {
+                return new NameValueCollectionValueProvider(controllerContext.HttpContext.Request.Form, System.Globalization.CultureInfo.CurrentCulture);
+            }
+        }
+
+        private class CachePolicy : HttpCachePolicyBase
+        {
+            public override void SetProxyMaxAge(TimeSpan delta) { }
+            public override void AddValidationCallback(HttpCacheValidateHandler handler, object data) { }
         }
 
         private class RecordingViewEngine : IViewEngine
