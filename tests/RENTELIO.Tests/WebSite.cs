@@ -20,14 +20,7 @@ namespace RENTELIO.Tests
     {
         public WebSite()
         {
-            Nails.Configure()
-                .IoC.Container<NailsFramework.IoC.Unity>()
-                .Persistence.DataMapper<NailsFramework.Persistence.NHibernate>(RENTELIO.Domain.Persistence.Configuration.Configure)
-                .UserInterface.Platform<NailsFramework.UserInterface.Mvc>()
-                .Logging.Logger<NailsFramework.Logging.Log4net>()
-                .InspectAssemblyOf<RENTELIO.Domain.IEntity>()
-                .InspectAssemblyOf<MvcApplication>()
-                .Initialize();
+            MvcApplication.ConfigureNails();
             if (RouteTable.Routes.Count == 0)
                 RouteTable.Routes.MapRoute("Default", "{controller}/{action}/{id}", new { controller = "Home", action = "Index", id = UrlParameter.Optional });
             ModelMetadataProviders.Current = new InterfaceCrawlerMetadataProvider();

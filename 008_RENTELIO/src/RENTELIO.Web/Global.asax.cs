@@ -12,14 +12,7 @@ namespace RENTELIO.Web
     {
         protected void Application_Start()
         {
-            Nails.Configure()
-                .IoC.Container<NailsFramework.IoC.Unity>()
-                .Persistence.DataMapper<NailsFramework.Persistence.NHibernate>(RENTELIO.Domain.Persistence.Configuration.Configure)
-                .UserInterface.Platform<NailsFramework.UserInterface.Mvc>()
-                .Logging.Logger<NailsFramework.Logging.Log4net>()
-                .InspectAssemblyOf<RENTELIO.Domain.IEntity>()
-                .InspectAssemblyOf<MvcApplication>()
-                .Initialize();
+            ConfigureNails();
 
             RouteTable.Routes.IgnoreRoute("{resource}.axd/{*pathInfo}");
             RouteTable.Routes.MapRoute("Default", "{controller}/{action}/{id}", new { controller = "Home", action = "Index", id = UrlParameter.Optional });
@@ -28,6 +21,18 @@ namespace RENTELIO.Web
 
             var configuration = (ApplicationConfiguration)ConfigurationManager.GetSection(ApplicationConfiguration.SectionName);
             configuration.TemplateContentEdition.Configure(TemplateContentEditorRegistry.Instance);
+        }
+
+        public static void ConfigureNails()
+        {
+            Nails.Configure()
+                .IoC.Container<NailsFramework.IoC.Unity>()
+                .Persistence.DataMapper<NailsFramework.Persistence.NHibernate>(RENTELIO.Domain.Persistence.Configuration.Configure)
+                .UserInterface.Platform<NailsFramework.UserInterface.Mvc>()
+                .Logging.Logger<NailsFramework.Logging.Log4net>()
+                .InspectAssemblyOf<RENTELIO.Domain.IEntity>()
+                .InspectAssemblyOf<MvcApplication>()
+                .Initialize();
         }
     }
 }
