@@ -24,6 +24,7 @@ namespace RENTELIO.Web
             RouteTable.Routes.IgnoreRoute("{resource}.axd/{*pathInfo}");
             RouteTable.Routes.MapRoute("Default", "{controller}/{action}/{id}", new { controller = "Home", action = "Index", id = UrlParameter.Optional });
 
+            GlobalFilters.Filters.Add(new HandleErrorAttribute());
             ModelMetadataProviders.Current = new InterfaceCrawlerMetadataProvider();
 
             var configuration = (ApplicationConfiguration)ConfigurationManager.GetSection(ApplicationConfiguration.SectionName);
