@@ -30,5 +30,12 @@ namespace NailsFramework.UserInterface
             Nails.ObjectFactory.Inject(this);
             UnitOfWork.ConnectionBoundUnitOfWork.Run(base.ExecuteCore);
         }
+
+        /// <summary>An exception that a filter handles still discards the request's changes.</summary>
+        protected override void OnException(ExceptionContext filterContext)
+        {
+            UnitOfWork.ConnectionBoundUnitOfWork.CancelCurrent();
+            base.OnException(filterContext);
+        }
     }
 }
