@@ -30,7 +30,7 @@ namespace RENTELIO.Tests
                 testId = Put(new Environment(Unique("Test"), "", user)).Id;
                 prodId = Put(new Environment(Unique("Prod"), "", user)).Id;
                 plannedId = Put(new Release(Unique("R"), "", user)).Id;
-                var type = Put(new TemplateType(Unique("BAT"), "", null, null));
+                var type = Put(new TemplateType(Unique("BAT"), "", "RENTELIO.Support.BinaryContentConverters.ASCIIBinaryContentConverter, RENTELIO.Support", "DefaultEditor"));
                 activation = type.CreateActivationTemplate(Unique("Start"), "", new byte[0]);
                 activation.CreateParameter("ServiceName", "", ParameterType.String);
                 activation.CreateParameter("Port", "", ParameterType.Integer);

@@ -31,7 +31,7 @@ namespace RENTELIO.Tests
                 environment.Assign(server1, role);
                 environment.Assign(server2, role);
 
-                var templateType = Put(new TemplateType(Unique("BAT"), "batch", null, null));
+                var templateType = Put(new TemplateType(Unique("BAT"), "batch", "RENTELIO.Support.BinaryContentConverters.ASCIIBinaryContentConverter, RENTELIO.Support", "DefaultEditor"));
                 var activation = templateType.CreateActivationTemplate(Unique("Start"), "", Encoding.ASCII.GetBytes(activationContent));
                 var message = activation.CreateParameter("Message", "", ParameterType.String);
                 var deactivation = templateType.CreateDeactivationTemplate(Unique("Stop"), "", Encoding.ASCII.GetBytes("ECHO stop"));

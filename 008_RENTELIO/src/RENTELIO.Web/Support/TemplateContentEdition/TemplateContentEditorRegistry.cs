@@ -77,7 +77,7 @@ namespace RENTELIO.Web.Support.TemplateContentEdition
         public TemplateContentEditor GetEditor(ITemplateType templateType)
         {
             var editor = this.DefaultEditor;
-            var converterType = string.IsNullOrEmpty(templateType.TemplateContentEditorConverterType) ? null : Type.GetType(templateType.TemplateContentEditorConverterType);
+            var converterType = Type.GetType(templateType.TemplateContentEditorConverterType);
 
             if (converterType != null && !string.IsNullOrEmpty(templateType.TemplateContentEditorViewName))
             {
