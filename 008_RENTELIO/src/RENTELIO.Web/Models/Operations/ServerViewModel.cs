@@ -61,7 +61,7 @@ namespace RENTELIO.Web.Models.Operations
             foreach (ServerAssignmentViewModel removedAssignment in this.RemovedAssignments)
             {
                 var assignment = model.Assignments.SingleOrDefault(x => x.Id == removedAssignment.Id);
-                model.RemoveAssignment(assignment);
+                model.Unassign(assignment.Environment, assignment.ServerRole);
             }           
 
             foreach (ServerAssignmentViewModel  insertedAssignment in this.InsertedAssignments)

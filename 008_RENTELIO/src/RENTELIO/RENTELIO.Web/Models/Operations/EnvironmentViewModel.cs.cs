@@ -63,7 +63,7 @@ namespace RENTELIO.Web.Models.Operations
             foreach (var assignmentModel in removedAssignment)
             {
                 IServerAssignment assignment = model.Assignments.SingleOrDefault(x => x.Id == assignmentModel.Id);
-                model.RemoveAssignment(assignment);
+                model.Unassign(assignment.Server, assignment.ServerRole);
             }
             var insertedAssignment = InsertedAssignments;
             foreach (var assignmentModel in insertedAssignment)

@@ -48,7 +48,7 @@ namespace RENTELIO.Web.Models.Operations
 			foreach (var removedAssignment in RemovedAssignments)
 			{
 				var assignment = model.Assignments.SingleOrDefault(x => x.Id == removedAssignment.Id);
-				model.RemoveAssignment(assignment);
+				model.Unassign(assignment.Server, assignment.Environment);
 			}
 			foreach (var insertedAssignment in InsertedAssignments)
 				model.Assign(GetServer(insertedAssignment), GetEnvironment(insertedAssignment));
