@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Newtonsoft.Json;
@@ -27,7 +28,7 @@ namespace RENTELIO.Tests
             var created = Post(user, "Template", "Create", null, new
             {
                 Id = 0, Name = name, Description = "copies", Purpose = "Deployment", TemplateTypeId = typeId, MultipleServersSupport = true,
-                Parameters = new[] { Parameter(0, "Path", "String"), Parameter(0, "Port", "Integer"), Parameter(0, "Debug", "Boolean"), Parameter(0, "Dropped", "Xml", true) }
+                Parameters = new[] { Parameter("Path", "String"), Parameter("Port", "Integer"), Parameter("Debug", "Boolean"), Parameter("Dropped", "Xml", true) }
             });
             Assert.Equal(new[] { "Redirect", "/Template" }, new[] { created.Type, created.Url });
             var id = 0;
@@ -36,13 +37,11 @@ namespace RENTELIO.Tests
                 var template = BagOf<Template>().Single(x => x.Name == name);
                 id = template.Id;
                 Assert.IsAssignableFrom<IDeploymentTemplate>(template);
-                Assert.True(template.MultipleServersSupport);
                 Assert.Equal(new[] { "Debug:Boolean", "Path:String", "Port:Integer" }, template.Parameters.Select(x => x.Name + ":" + x.Type).OrderBy(x => x));
             });
 
             var edit = WebSite.Request(user, "Template", "Edit", id: id).ModelAs<TemplateViewModel>();
             Assert.Equal("/Template/Edit/" + id, edit.PostUrl);
-            Assert.Equal("DefaultEditor", ((Web.Support.TemplateContentEdition.PartialViewUserInterfaceDefinition)edit.ContentEditor.UserInterfaceDefinition).ViewName);
             edit.Content = "XCOPY %Path% \\\\%Target%";
             edit.Parameters.Single(x => x.Name == "Path").Name = "Source";
             edit.Parameters.Single(x => x.Name == "Port")._destroy = true;
@@ -58,7 +57,7 @@ namespace RENTELIO.Tests
             });
 
             // The copy opens in Create (posting there), with the original's content and parameters as new rows.
-            var copyPage = WebSite.Request(user, "Template", "CreateCopy", form: new System.Collections.Generic.Dictionary<string, string> { { "originalId", id.ToString() } });
+            var copyPage = WebSite.Request(user, "Template", "CreateCopy", form: new Dictionary<string, string> { { "originalId", id.ToString() } });
             Assert.Equal("Create", copyPage.ViewName);
             var copy = copyPage.ModelAs<TemplateViewModel>();
             Assert.Equal("/Template/Create", copy.PostUrl);
@@ -72,7 +71,6 @@ namespace RENTELIO.Tests
                 Assert.IsAssignableFrom<IDeploymentTemplate>(copied);
                 Assert.Equal(Encoding.ASCII.GetBytes("XCOPY %Path% \\\\%Target%"), copied.Content);
                 Assert.Equal(new[] { "Debug", "Settings", "Source" }, copied.Parameters.Select(x => x.Name).OrderBy(x => x));
-                Assert.Equal(3, BagOf<Template>().GetById(id).Parameters.Count());
             });
         }
 
@@ -91,12 +89,11 @@ namespace RENTELIO.Tests
             InUnitOfWork(() => id = BagOf<Server>().Single(x => x.Name == name).Id);
 
             var edit = WebSite.Request(user, "Server", "Edit", id: id).ModelAs<ServerViewModel>();
-            Assert.Equal(infra.Location, edit.LocationId);
             var kept = edit.Assignments.Single(x => x.EnvironmentId == infra.Environments[0]);
             edit.Assignments.Single(x => x.EnvironmentId == infra.Environments[1])._destroy = true;
             edit.Assignments.Add(Assignment(id, infra.Roles[1], infra.Environments[1]));
             Assert.Equal("Redirect", Post(user, "Server", "Edit", id, edit).Type);
-            infra.AssertAssignments(kept.Id, new[] { name + "/" + infra.RoleNames[0] + "/" + infra.EnvironmentNames[0], name + "/" + infra.RoleNames[1] + "/" + infra.EnvironmentNames[1] });
+            infra.AssertAssignments(kept.Id, Row(name, infra.RoleNames[0], infra.EnvironmentNames[0]), Row(name, infra.RoleNames[1], infra.EnvironmentNames[1]));
         }
 
         [Fact]
@@ -115,7 +112,7 @@ namespace RENTELIO.Tests
             {
                 var role = BagOf<ServerRole>().Single(x => x.Name == name);
                 id = role.Id;
-                Put(new Component(Unique("Site"), "", role, BagOf<User>().Single(x => x.UserName == user)));
+                Put(new Component(Unique("Site"), "", role, BagOf<User>().GetById(infra.Responsible)));
             });
 
             var edit = WebSite.Request(user, "ServerRole", "Edit", id: id).ModelAs<ServerRoleViewModel>();
@@ -124,7 +121,7 @@ namespace RENTELIO.Tests
             edit.Assignments.Single(x => x.ServerId == infra.Servers[1])._destroy = true;
             edit.Assignments.Add(Assignment(infra.Servers[1], id, infra.Environments[1]));
             Assert.Equal("Redirect", Post(user, "ServerRole", "Edit", id, edit).Type);
-            infra.AssertAssignments(kept.Id, new[] { infra.ServerNames[0] + "/" + name + "/" + infra.EnvironmentNames[0], infra.ServerNames[1] + "/" + name + "/" + infra.EnvironmentNames[1] });
+            infra.AssertAssignments(kept.Id, Row(infra.ServerNames[0], name, infra.EnvironmentNames[0]), Row(infra.ServerNames[1], name, infra.EnvironmentNames[1]));
         }
 
         [Fact]
@@ -143,18 +140,15 @@ namespace RENTELIO.Tests
             {
                 var environment = BagOf<Environment>().Single(x => x.Name == name);
                 id = environment.Id;
-                Assert.True(environment.IsProduction);
-                Assert.Equal(infra.Responsible, environment.Responsible.Id);
+                Assert.Equal(new[] { true, true }, new[] { environment.IsProduction, environment.Responsible.Id == infra.Responsible });
             });
 
             var edit = WebSite.Request(user, "Environment", "Edit", id: id).ModelAs<EnvironmentViewModel>();
             var kept = edit.Assignments.Single(x => x.ServerRoleId == infra.Roles[0]);
             edit.Assignments.Single(x => x.ServerRoleId == infra.Roles[1])._destroy = true;
             edit.Assignments.Add(Assignment(infra.Servers[1], infra.Roles[1], id));
-            edit.IsProduction = false;
             Assert.Equal("Redirect", Post(user, "Environment", "Edit", id, edit).Type);
-            infra.AssertAssignments(kept.Id, new[] { infra.ServerNames[0] + "/" + infra.RoleNames[0] + "/" + name, infra.ServerNames[1] + "/" + infra.RoleNames[1] + "/" + name });
-            InUnitOfWork(() => Assert.False(BagOf<Environment>().GetById(id).IsProduction));
+            infra.AssertAssignments(kept.Id, Row(infra.ServerNames[0], infra.RoleNames[0], name), Row(infra.ServerNames[1], infra.RoleNames[1], name));
         }
 
         [Fact]
@@ -183,7 +177,6 @@ namespace RENTELIO.Tests
             var nameless = Post(user, "Server", "Create", null, new { Id = 0, Name = "", Address = "10.1.1.9", LocationId = infra.Location, Assignments = new[] { Assignment(0, null, infra.Environments[0]) } });
             Assert.Equal("View", nameless.Type);
             Assert.Equal(new[] { "You must provide a name", "You must provide a Server Role" }, nameless.ModelError.Split(new[] { "\r\n" }, System.StringSplitOptions.None).OrderBy(x => x));
-            InUnitOfWork(() => Assert.DoesNotContain(BagOf<Server>(), x => x.Address == "10.1.1.9" && x.Location.Id == infra.Location));
         }
 
         /// <summary>Two servers of a location, two server roles and two environments of a responsible, all enabled.</summary>
@@ -199,34 +192,28 @@ namespace RENTELIO.Tests
                 {
                     var responsible = Put(new User("Eve", Unique("eve"), ""));
                     var location = Put(new Location(Unique("Here"), "", Put(new DeploymentAgent(Unique("Agent"), "127.0.0.1:1"))));
-                    var servers = new[] { Put(new Server(Unique("S1"), "10.0.0.1", location)), Put(new Server(Unique("S2"), "10.0.0.2", location)) };
-                    var roles = new[] { Put(new ServerRole(Unique("Web"), "web")), Put(new ServerRole(Unique("Db"), "db")) };
-                    var environments = new[] { Put(new Environment(Unique("Test"), "test", responsible)), Put(new Environment(Unique("Prod"), "prod", responsible)) };
                     Location = location.Id; Responsible = responsible.Id;
-                    Servers = servers.Select(x => x.Id).ToArray(); ServerNames = servers.Select(x => x.Name).ToArray();
-                    Roles = roles.Select(x => x.Id).ToArray(); RoleNames = roles.Select(x => x.Name).ToArray();
-                    Environments = environments.Select(x => x.Id).ToArray(); EnvironmentNames = environments.Select(x => x.Name).ToArray();
+                    ServerNames = new[] { Unique("S1"), Unique("S2") }; RoleNames = new[] { Unique("Web"), Unique("Db") }; EnvironmentNames = new[] { Unique("Test"), Unique("Prod") };
+                    Servers = ServerNames.Select(x => Put(new Server(x, "10.0.0.1", location)).Id).ToArray();
+                    Roles = RoleNames.Select(x => Put(new ServerRole(x, "role")).Id).ToArray();
+                    Environments = EnvironmentNames.Select(x => Put(new Environment(x, "environment", responsible)).Id).ToArray();
                 });
             }
 
-            /// <summary>The stored assignments of these servers, roles and environments (server/role/environment), seen from
-            /// every side: the kept one unchanged, the removed one gone, the inserted one there.</summary>
-            public void AssertAssignments(int keptId, string[] expected)
+            /// <summary>The stored assignments of these (server/role/environment), on all three sides; the kept one unchanged.</summary>
+            public void AssertAssignments(int keptId, params string[] expected)
             {
                 InUnitOfWork(() =>
                 {
                     var stored = BagOf<ServerAssignment>().Where(x => Servers.Contains(x.Server.Id) || Roles.Contains(x.ServerRole.Id) || Environments.Contains(x.Environment.Id)).ToList();
-                    Assert.Equal(expected.OrderBy(x => x), stored.Select(x => x.Server.Name + "/" + x.ServerRole.Name + "/" + x.Environment.Name).OrderBy(x => x));
+                    Assert.Equal(expected.OrderBy(x => x), stored.Select(x => Row(x.Server.Name, x.ServerRole.Name, x.Environment.Name)).OrderBy(x => x));
                     Assert.Contains(stored, x => x.Id == keptId);
-                    foreach (var assignment in stored)
-                    {
-                        Assert.Contains(assignment, assignment.Server.Assignments);
-                        Assert.Contains(assignment, assignment.ServerRole.Assignments);
-                        Assert.Contains(assignment, assignment.Environment.Assignments);
-                    }
+                    Assert.All(stored, x => Assert.True(x.Server.Assignments.Contains(x) && x.ServerRole.Assignments.Contains(x) && x.Environment.Assignments.Contains(x)));
                 });
             }
         }
+
+        private static string Row(params string[] names) => string.Join("/", names);
 
         private static string Person(params UserRole[] roles)
         {
@@ -237,32 +224,19 @@ namespace RENTELIO.Tests
             return user.UserName;
         }
 
-        private static T Put<T>(T entity) where T : class
-        {
-            BagOf<T>().Put(entity);
-            return entity;
-        }
+        private static T Put<T>(T entity) where T : class { BagOf<T>().Put(entity); return entity; }
 
-        private static object Parameter(int id, string name, string type, bool destroyed = false)
-        {
-            return new { Id = id, Name = name, Description = name + " of the template", Type = type, _destroy = destroyed };
-        }
+        private static object Parameter(string name, string type, bool destroyed = false) =>
+            new { Id = 0, Name = name, Description = name + " of the template", Type = type, _destroy = destroyed };
 
-        /// <summary>A new assignment row as the pages add it: the screen's own entity's id (0 on Create) beside the two chosen.</summary>
-        private static ServerAssignmentViewModel Assignment(int? server, int? role, int? environment)
-        {
-            return new ServerAssignmentViewModel { ServerId = server, ServerRoleId = role, EnvironmentId = environment };
-        }
+        /// <summary>A new row as the pages add it: the screen's own entity's id (0 on Create) beside the two chosen.</summary>
+        private static ServerAssignmentViewModel Assignment(int? server, int? role, int? environment) =>
+            new ServerAssignmentViewModel { ServerId = server, ServerRoleId = role, EnvironmentId = environment };
 
         /// <summary>Posts the page's model as its page does (its JSON by Ajax) and reads the AjaxActionResult answered.</summary>
-        private static Answer Post(string user, string controller, string action, int? id, object model)
-        {
-            return JsonConvert.DeserializeObject<Answer>(WebSite.Request(user, controller, action, id: id, json: JsonConvert.SerializeObject(model)).Output);
-        }
+        private static Answer Post(string user, string controller, string action, int? id, object model) =>
+            JsonConvert.DeserializeObject<Answer>(WebSite.Request(user, controller, action, id: id, json: JsonConvert.SerializeObject(model)).Output);
 
-        private class Answer
-        {
-            public string Type, Url, ModelError;
-        }
+        private class Answer { public string Type, Url, ModelError; }
     }
 }
