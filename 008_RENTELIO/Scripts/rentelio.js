@@ -17,7 +17,7 @@ var rentelio = {
     // Makes the page's model observable and binds it to the page; returns it.
     bind: function (data, element) {
         var model = ko.mapping.fromJS(data);
-        ko.applyBindings(model, element);
+        if (element) ko.applyBindings(model, element); else ko.applyBindings(model);
         return model;
     },
 
