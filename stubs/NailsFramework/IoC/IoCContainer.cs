@@ -1,3 +1,4 @@
+// Part of the stand-in for the NailsFramework (outside code, not served): see Nails.cs.
 using System;
 
 namespace NailsFramework.IoC
