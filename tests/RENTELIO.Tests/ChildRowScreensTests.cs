@@ -20,7 +20,7 @@ namespace RENTELIO.Tests
         [Fact]
         public void TemplatesAreCreatedEditedWithTheirParametersAndCopied()
         {
-            var user = Person(UserRole.Developer);
+            var user = UserWith(UserRole.Developer);
             int typeId = 0;
             InUnitOfWork(() => typeId = Put(new TemplateType(Unique("BAT"), "batch", "RENTELIO.Support.BinaryContentConverters.ASCIIBinaryContentConverter, RENTELIO.Support", "DefaultEditor")).Id);
             var name = Unique("Copy files");
@@ -78,7 +78,7 @@ namespace RENTELIO.Tests
         public void ServersAreCreatedAndEditedWithTheirAssignments()
         {
             var infra = new Infrastructure();
-            var user = Person(UserRole.Operator);
+            var user = UserWith(UserRole.Operator);
             var name = Unique("SRV");
             Assert.Equal("Redirect", Post(user, "Server", "Create", null, new
             {
@@ -100,7 +100,7 @@ namespace RENTELIO.Tests
         public void ServerRolesAreCreatedAndEditedWithTheirAssignmentsAndListTheirComponents()
         {
             var infra = new Infrastructure();
-            var user = Person(UserRole.Operator);
+            var user = UserWith(UserRole.Operator);
             var name = Unique("ROLE");
             Assert.Equal("Redirect", Post(user, "ServerRole", "Create", null, new
             {
@@ -128,7 +128,7 @@ namespace RENTELIO.Tests
         public void EnvironmentsAreCreatedAndEditedWithResponsibleProductionAndAssignments()
         {
             var infra = new Infrastructure();
-            var user = Person(UserRole.EnvironmentManager);
+            var user = UserWith(UserRole.EnvironmentManager);
             var name = Unique("ENV");
             Assert.Equal("Redirect", Post(user, "Environment", "Create", null, new
             {
@@ -155,7 +155,7 @@ namespace RENTELIO.Tests
         public void ADuplicateAssignmentOrAnEmptyRequiredFieldComesBackWithItsMessageAndStoresNothing()
         {
             var infra = new Infrastructure();
-            var user = Person(UserRole.Operator, UserRole.EnvironmentManager);
+            var user = UserWith(UserRole.Operator, UserRole.EnvironmentManager);
             var server = infra.Servers[0];
             InUnitOfWork(() => BagOf<Server>().GetById(server).Assign(BagOf<Environment>().GetById(infra.Environments[0]), BagOf<ServerRole>().GetById(infra.Roles[0])));
 
@@ -214,17 +214,6 @@ namespace RENTELIO.Tests
         }
 
         private static string Row(params string[] names) => string.Join("/", names);
-
-        private static string Person(params UserRole[] roles)
-        {
-            var user = new User("Ann", Unique("ann"), "");
-            foreach (var role in roles)
-                user.AssignRole(role);
-            InUnitOfWork(() => BagOf<User>().Put(user));
-            return user.UserName;
-        }
-
-        private static T Put<T>(T entity) where T : class { BagOf<T>().Put(entity); return entity; }
 
         private static object Parameter(string name, string type, bool destroyed = false) =>
             new { Id = 0, Name = name, Description = name + " of the template", Type = type, _destroy = destroyed };

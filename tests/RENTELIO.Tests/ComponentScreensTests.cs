@@ -222,18 +222,5 @@ namespace RENTELIO.Tests
         {
             return WebSite.Request(userName, "Component", action, id: id).ModelAs<T>();
         }
-
-        private static T Read<T>(System.Func<T> work)
-        {
-            var result = default(T);
-            InUnitOfWork(() => result = work());
-            return result;
-        }
-
-        private static T Put<T>(T entity) where T : class
-        {
-            BagOf<T>().Put(entity);
-            return entity;
-        }
     }
 }

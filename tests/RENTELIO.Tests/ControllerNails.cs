@@ -6,6 +6,7 @@ using NailsFramework.Persistence;
 using NailsFramework.UnitOfWork;
 using NailsFramework.UserInterface;
 using RENTELIO.Domain.Development;
+using RENTELIO.Domain.Users;
 using RENTELIO.Execution.Controller;
 using RENTELIO.Execution.Support.Contracts;
 using RENTELIO.Execution.Support.DeploymentInitiation;
@@ -44,6 +45,31 @@ namespace RENTELIO.Tests
         public static IBag<T> BagOf<T>() where T : class
         {
             return Nails.ObjectFactory.GetObject<IBag<T>>();
+        }
+
+        /// <summary>Stores the entity in the running unit of work and hands it back.</summary>
+        public static T Put<T>(T entity) where T : class
+        {
+            BagOf<T>().Put(entity);
+            return entity;
+        }
+
+        /// <summary>Reads in a unit of work of its own.</summary>
+        public static T Read<T>(Func<T> read)
+        {
+            var result = default(T);
+            InUnitOfWork(() => result = read());
+            return result;
+        }
+
+        /// <summary>Stores a user with the roles; hands back its user name.</summary>
+        public static string UserWith(params UserRole[] roles)
+        {
+            var user = new User("Someone", Unique("user"), "someone@example.com");
+            foreach (var role in roles)
+                user.AssignRole(role);
+            InUnitOfWork(() => BagOf<User>().Put(user));
+            return user.UserName;
         }
 
         public static string Unique(string name)

@@ -70,28 +70,9 @@ namespace RENTELIO.Tests
             thread.Join();
         }
 
-        private static string NewUser(params UserRole[] roles)
-        {
-            var userName = Unique("user");
-            InUnitOfWork(() =>
-            {
-                var user = new User("Someone", userName, "someone@example.com");
-                foreach (var role in roles) user.AssignRole(role);
-                BagOf<User>().Put(user);
-            });
-            return userName;
-        }
-
         private static IDeploymentInitiator Initiator
         {
             get { return Nails.ObjectFactory.GetObject<IDeploymentInitiator>(); }
-        }
-
-        private static T Read<T>(Func<T> read)
-        {
-            var result = default(T);
-            InUnitOfWork(() => result = read());
-            return result;
         }
 
         private static Component ComponentOf(Scenario scenario)
@@ -127,7 +108,7 @@ namespace RENTELIO.Tests
         public void C1_RegistrationByNamesStoresThePackageAsTheVersionsActivePackage()
         {
             var scenario = new Scenario("127.0.0.1:1");
-            var developer = NewUser(UserRole.Developer);
+            var developer = UserWith(UserRole.Developer);
 
             Nails.ObjectFactory.GetObject<IPackageRegistrator>().RegisterPackage(
                 scenario.ComponentName, scenario.VersionName, scenario.PackageTypeName, developer, new byte[] { 4, 2 }, "build 2");
@@ -146,7 +127,7 @@ namespace RENTELIO.Tests
         {
             var scenario = new Scenario("127.0.0.1:1");
             var registrator = Nails.ObjectFactory.GetObject<IPackageRegistrator>();
-            var operatorName = NewUser(UserRole.Operator);
+            var operatorName = UserWith(UserRole.Operator);
 
             var refused = Assert.ThrowsAny<Exception>(() => registrator.RegisterPackage(
                 scenario.ComponentName, scenario.VersionName, scenario.PackageTypeName, operatorName, new byte[] { 9 }, "build 9"));
@@ -164,7 +145,7 @@ namespace RENTELIO.Tests
         {
             var scenario = new Scenario(agentAddress);
             var libraryName = AddDependencyToRelease(scenario);
-            var environmentManager = NewUser(UserRole.EnvironmentManager);
+            var environmentManager = UserWith(UserRole.EnvironmentManager);
 
             var deployment = Initiator.InitiateDeployment(scenario.ReleaseName, scenario.EnvironmentName, environmentManager);
 
@@ -200,7 +181,7 @@ namespace RENTELIO.Tests
 
             Assert.Equal("Unable to initiate deployment as the Release couldn't be determined", Assert.Throws<InvalidDeploymentInitiationException>(
                 () => Initiator.InitiateDeployment(Unique("NoSuchRelease"), scenario.EnvironmentName, scenario.UserName)).Message);
-            var refused = Assert.ThrowsAny<Exception>(() => Initiator.InitiateDeployment(scenario.ReleaseName, scenario.EnvironmentName, NewUser(UserRole.Developer, UserRole.Manager)));
+            var refused = Assert.ThrowsAny<Exception>(() => Initiator.InitiateDeployment(scenario.ReleaseName, scenario.EnvironmentName, UserWith(UserRole.Developer, UserRole.Manager)));
             Assert.Equal("The user is not authorized to perform the deployment initiation action. It misses one of the following Roles:EnvironmentManager, Administrator.", refused.Message);
             Assert.Equal("The following versions are missing their deployment package: " + scenario.ComponentName + " - 2.0", Assert.Throws<MissingVersionDeploymentPackageException>(
                 () => Initiator.InitiateDeployment(withoutPackage, scenario.EnvironmentName, scenario.UserName)).Message);

@@ -19,19 +19,6 @@ namespace RENTELIO.Tests
     /// <summary>The plain screens (W2-W6, W8, W14) through the controllers as the site wires them.</summary>
     public class PlainScreensTests : IClassFixture<WebSite>
     {
-        private static string UserWith(params UserRole[] roles)
-        {
-            var userName = Unique("w6");
-            InUnitOfWork(() =>
-            {
-                var user = new User("W6 " + userName, userName, userName + "@example.org");
-                foreach (var role in roles)
-                    user.AssignRole(role);
-                BagOf<User>().Put(user);
-            });
-            return userName;
-        }
-
         private static T Stored<T>(Expression<Func<T, bool>> match, Action<T> check) where T : class
         {
             T found = null;

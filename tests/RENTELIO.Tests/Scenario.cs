@@ -61,11 +61,5 @@ namespace RENTELIO.Tests
                 EnvironmentName = environment.Name; EnvironmentId = environment.Id; PackageTypeName = packageType.Name;
             });
         }
-
-        private static T Put<T>(T entity) where T : class
-        {
-            BagOf<T>().Put(entity);
-            return entity;
-        }
     }
 }
