@@ -16,7 +16,6 @@ namespace NailsFramework.Config
         internal IoCContainer Container;
         internal ILogger Logger = new NullLogger();
         internal IDataMapper DataMapper = new NullDataMapper();
-        internal IUIPlatform Platform = new NullUIPlatform();
         internal readonly List<Assembly> Assemblies = new List<Assembly> { typeof(Nails).Assembly };
         internal readonly List<KeyValuePair<Type, Type>> Behaviors = new List<KeyValuePair<Type, Type>>();
 
@@ -58,10 +57,9 @@ namespace NailsFramework.Config
             var container = Container ?? new IoC.Unity();
             Nails.ObjectFactory = new ObjectFactory(container, Behaviors);
             container.RegisterInstance(typeof(CurrentUnitOfWork), new CurrentUnitOfWork());
-            container.RegisterGeneric(typeof(IBag<>), typeof(Bag<>));
+            container.Register(typeof(IBag<>), typeof(Bag<>), false);
             foreach (var assembly in Assemblies)
                 Nails.ObjectFactory.RegisterLemmings(assembly);
-            Platform.Initialize();
         }
     }
 
@@ -113,9 +111,9 @@ namespace NailsFramework.Config
         private readonly NailsConfiguration configuration;
         internal UserInterfaceConfiguration(NailsConfiguration configuration) { this.configuration = configuration; }
 
+        /// <summary>The stand-in's platforms need no set-up: NailsController does the MVC work itself.</summary>
         public NailsConfiguration Platform<T>() where T : IUIPlatform, new()
         {
-            configuration.Platform = new T();
             return configuration;
         }
     }

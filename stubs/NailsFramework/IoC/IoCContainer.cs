@@ -11,8 +11,6 @@ namespace NailsFramework.IoC
 
         public abstract void RegisterInstance(Type service, object instance);
 
-        public abstract void RegisterGeneric(Type openService, Type openImplementation);
-
         public abstract object Resolve(Type service);
     }
 }

@@ -25,11 +25,6 @@ namespace NailsFramework.IoC
             container.RegisterInstance(service, instance);
         }
 
-        public override void RegisterGeneric(Type openService, Type openImplementation)
-        {
-            container.RegisterType(openService, openImplementation, null, new TransientLifetimeManager());
-        }
-
         public override object Resolve(Type service)
         {
             return container.Resolve(service);

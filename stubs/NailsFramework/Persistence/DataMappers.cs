@@ -22,14 +22,12 @@ namespace NailsFramework.Persistence
             this.configure += configure;
         }
 
-        public global::NHibernate.Cfg.Configuration Configuration { get; private set; }
-
         public void Initialize()
         {
-            Configuration = new global::NHibernate.Cfg.Configuration();
-            Configuration.Configure();
-            configure(Configuration);
-            sessionFactory = Configuration.BuildSessionFactory();
+            var configuration = new global::NHibernate.Cfg.Configuration();
+            configuration.Configure();
+            configure(configuration);
+            sessionFactory = configuration.BuildSessionFactory();
         }
 
         public ISession OpenSession()

@@ -5,22 +5,15 @@ namespace NailsFramework.UserInterface
 {
     public interface IUIPlatform
     {
-        void Initialize();
     }
 
     public class NullUIPlatform : IUIPlatform
     {
-        public void Initialize()
-        {
-        }
     }
 
-    /// <summary>ASP.NET MVC: Nails' controllers, and the unit of work of each request.</summary>
+    /// <summary>ASP.NET MVC: Nails' controllers (NailsController), each request in one unit of work.</summary>
     public class Mvc : IUIPlatform
     {
-        public void Initialize()
-        {
-        }
     }
 
     /// <summary>A controller whose [Inject] properties are set and whose request runs in one unit of work.</summary>
