@@ -86,7 +86,7 @@ namespace RENTELIO.Tests
             return new LocationActivationScript(Guid.NewGuid(), Release, Location, components.Select(x => new ActivationScriptStep(x, Qa, Servers)).ToArray());
         }
 
-        private static LocationDeploymentScript Deployment(string packageType, string content)
+        private static LocationDeploymentScript Deployment(string packageType, string content, byte[] package = null)
         {
             var version = NewComponent("Shop", "").CreateVersion("1.0", "");
             version.DeploymentDefinition.DeploymentTemplate = new TemplateType("BAT", "", "ASCII", "Text").CreateDeploymentTemplate("copy", "", Ascii(content));
@@ -96,7 +96,7 @@ namespace RENTELIO.Tests
                 zipStream.PutNextEntry(new ZipEntry("site/readme.txt"));
                 zipStream.Write(Ascii("hello from the package"), 0, 22);
             }
-            new PackageType(packageType, "").CreatePackage(version, zip.ToArray(), "build 42", true);
+            new PackageType(packageType, "").CreatePackage(version, package ?? zip.ToArray(), "build 42", true);
             return new LocationDeploymentScript(Guid.NewGuid(), Release, Location, new[] { new DeploymentScriptStep(version, Qa, Servers) });
         }
 
@@ -184,6 +184,20 @@ namespace RENTELIO.Tests
             Assert.Contains("Shop 1.0 (build 42) to web2.local from ", details.Item3);
             Assert.Equal(2, Regex.Matches(details.Item3, "hello from the package").Count);
             Assert.False(Directory.Exists(Regex.Match(details.Item3, "from (\\S+)").Groups[1].Value));
+        }
+
+        [Fact]
+        public void A3_PackageThatCannotBeUnpackedIsReportedAndLeavesNoTempFolder()
+        {
+            var package = Ascii("not a zip " + Guid.NewGuid());
+            var started = DateTime.Now.AddSeconds(-2);
+
+            var details = Run(c => c.Dispatch(Deployment("ZIP", "ECHO never", package))).Single();
+
+            Assert.True(details.Item4);
+            Assert.Contains(typeof(PackageHandlingException).Name, details.Item3);
+            Assert.DoesNotContain(new DirectoryInfo(Path.GetTempPath()).GetDirectories().Where(x => x.LastWriteTime >= started).SelectMany(x => x.GetFiles()),
+                x => x.Length == package.Length && File.ReadAllBytes(x.FullName).SequenceEqual(package));
         }
 
         [Fact]

@@ -1,13 +1,16 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Web.Mvc;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using RENTELIO.Domain.Development;
 using RENTELIO.Domain.Infrastructure;
 using RENTELIO.Domain.Operations;
 using RENTELIO.Domain.Users;
 using RENTELIO.Web.Models.Infrastructure;
 using RENTELIO.Web.Models.Operations;
+using RENTELIO.Web.Support;
 using Xunit;
 using static RENTELIO.Tests.ControllerNails;
 
@@ -72,6 +75,16 @@ namespace RENTELIO.Tests
                 Assert.Equal(Encoding.ASCII.GetBytes("XCOPY %Path% \\\\%Target%"), copied.Content);
                 Assert.Equal(new[] { "Debug", "Settings", "Source" }, copied.Parameters.Select(x => x.Name).OrderBy(x => x));
             });
+        }
+
+        [Fact]
+        public void TemplateContentWithAClosingScriptTagStaysInsideThePagesScript()
+        {
+            var model = new TemplateViewModel { Content = "ECHO </script><b>done</b>" };
+            var json = new HtmlHelper<TemplateViewModel>(new ViewContext(), new ViewPage()).JSON(model).ToString();
+
+            Assert.DoesNotContain("</", json);
+            Assert.Equal(model.Content, (string)JObject.Parse(json)["Content"]);
         }
 
         [Fact]

@@ -142,6 +142,10 @@ namespace RENTELIO.Tests
                 return original;
             }).Id;
 
+            // a copy the form refuses (no name) comes back to the copy form, which still posts to the copy
+            var refused = WebSite.Request(userName, "Component", "CreateVersionCopy", form: new Dictionary<string, string> { { "originalId", originalId.ToString() }, { "ComponentId", id.ToString() } });
+            Assert.Equal("/Component/CreateVersionCopy?originalId=" + originalId, refused.ModelAs<VersionViewModel>().PostUrl);
+
             // the copy page shows the original's values and dependencies; the user names it and changes one value
             var pathId = Read(() => BagOf<DeploymentTemplate>().GetById(copyTemplateId).Parameters.Single().Id);
             var copy = JsonConvert.SerializeObject(new { originalId, ComponentId = id, Name = "1.1", Description = "copy", DeploymentTemplateId = copyTemplateId,

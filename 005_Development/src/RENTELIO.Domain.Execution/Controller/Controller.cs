@@ -87,20 +87,24 @@ namespace RENTELIO.Execution.Controller
         {
             foreach (LocationDeactivationScript locationDeactivationScript in deploymentState.DeactivationScripts)
             {
+                IAgentService agentLocator = null;
                 try
                 {
                     var location = Locations.GetById(locationDeactivationScript.LocationId);
 
-                    var agentLocator = AgentServiceProxyFactory.Instance.Create(location.DeploymentAgent);
+                    agentLocator = AgentServiceProxyFactory.Instance.Create(location.DeploymentAgent);
 
                     agentLocator.StartDeactivation(locationDeactivationScript);
-
-                    AgentServiceProxyFactory.Instance.Dispose(agentLocator);
                 }
                 catch (Exception ex)
                 {
                     LogStageStartError(locationDeactivationScript.DeploymentUniqueIdentifier, "Deactivation", locationDeactivationScript.LocationId, ex);
                     NotifyDeactivationCompleted(locationDeactivationScript.DeploymentUniqueIdentifier, locationDeactivationScript.LocationId, GerenalDeactivationErrorMessage, true);
+                }
+                finally
+                {
+                    if (agentLocator != null)
+                        AgentServiceProxyFactory.Instance.Dispose(agentLocator);
                 }
             }
         }
@@ -121,17 +125,16 @@ namespace RENTELIO.Execution.Controller
         {
             foreach (LocationDeploymentScript locationDeploymentScript in deploymentState.DeploymentScripts)
             {
+                IAgentService agentLocator = null;
                 try
                 {
                     if (!deploymentState.LocationHasErrors(locationDeploymentScript.LocationId))
                     {
                         var location = Locations.GetById(locationDeploymentScript.LocationId);
 
-                        var agentLocator = AgentServiceProxyFactory.Instance.Create(location.DeploymentAgent);
+                        agentLocator = AgentServiceProxyFactory.Instance.Create(location.DeploymentAgent);
 
                         agentLocator.StartDeployment(locationDeploymentScript);
-
-                        AgentServiceProxyFactory.Instance.Dispose(agentLocator);
                     }
                     else
                     {
@@ -142,6 +145,11 @@ namespace RENTELIO.Execution.Controller
                 {
                     LogStageStartError(locationDeploymentScript.DeploymentUniqueIdentifier, "Deployment", locationDeploymentScript.LocationId, ex);
                     NotifyDeploymentCompleted(locationDeploymentScript.DeploymentUniqueIdentifier, locationDeploymentScript.LocationId, GeneralDeploymentErrorMessage, true);
+                }
+                finally
+                {
+                    if (agentLocator != null)
+                        AgentServiceProxyFactory.Instance.Dispose(agentLocator);
                 }
             }
         }
@@ -173,17 +181,16 @@ namespace RENTELIO.Execution.Controller
         {
             foreach (LocationActivationScript locationActivationScript in deploymentState.ActivationScripts)
             {
+                IAgentService agentLocator = null;
                 try
                 {
                     if (!deploymentState.LocationHasErrors(locationActivationScript.LocationId))
                     {
                         var location = Locations.GetById(locationActivationScript.LocationId);
 
-                        var agentLocator = AgentServiceProxyFactory.Instance.Create(location.DeploymentAgent);
+                        agentLocator = AgentServiceProxyFactory.Instance.Create(location.DeploymentAgent);
 
                         agentLocator.StartActivation(locationActivationScript);
-
-                        AgentServiceProxyFactory.Instance.Dispose(agentLocator);
                     }
                     else
                     {
@@ -194,6 +201,11 @@ namespace RENTELIO.Execution.Controller
                 {
                     LogStageStartError(locationActivationScript.DeploymentUniqueIdentifier, "Activation", locationActivationScript.LocationId, ex);
                     NotifyActivationCompleted(locationActivationScript.DeploymentUniqueIdentifier, locationActivationScript.LocationId, GeneralActivationErrorMessage, true);
+                }
+                finally
+                {
+                    if (agentLocator != null)
+                        AgentServiceProxyFactory.Instance.Dispose(agentLocator);
                 }
             }
         }

@@ -13,9 +13,10 @@ namespace RENTELIO.Execution.Support.PackageHandling
 
         public IPackageHandlingToken PrepareForUsage(PackageInfo packageInfo)
         {
+            string tempPath = null;
             try
             {
-                string tempPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+                tempPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
                 string packagePath = Path.Combine(tempPath, Path.GetRandomFileName());
                 var packageHandlingToken = CreatePackageHandlingToken(tempPath, packagePath);
                 CreateTempFolderAndSavePackage(packageInfo, packageHandlingToken);
@@ -24,6 +25,8 @@ namespace RENTELIO.Execution.Support.PackageHandling
             }
             catch (Exception exception)
             {
+                if (tempPath != null && Directory.Exists(tempPath))
+                    Directory.Delete(tempPath, true);
                 throw new PackageHandlingException(exception);
             }
         }

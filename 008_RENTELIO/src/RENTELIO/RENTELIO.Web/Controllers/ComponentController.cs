@@ -226,7 +226,7 @@ namespace RENTELIO.Web.Controllers
         {
             ActionResult result = null;
             viewModel.Id = 0;
-            PrepareViewModelForView(viewModel);
+            PrepareViewModelForView(viewModel, originalId);
             if (!ModelState.IsValid)
             {
                 result = View("CreateVersion", viewModel);

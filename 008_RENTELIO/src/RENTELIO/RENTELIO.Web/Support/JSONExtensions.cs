@@ -11,7 +11,7 @@ namespace RENTELIO.Web.Support
     {
         public static MvcHtmlString JSON<TModel>(this HtmlHelper<TModel> html, TModel model)
         {
-            return MvcHtmlString.Create(JsonConvert.SerializeObject(model, new ShortDateTimeConverter()));
+            return MvcHtmlString.Create(JsonConvert.SerializeObject(model, new JsonSerializerSettings { StringEscapeHandling = StringEscapeHandling.EscapeHtml, Converters = { new ShortDateTimeConverter() } }));
         }
         
         private class ShortDateTimeConverter : DateTimeConverterBase
