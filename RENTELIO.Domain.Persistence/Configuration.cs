@@ -18,7 +18,7 @@ namespace RENTELIO.Domain.Persistence
 				var model = new PersistenceModel();
 
 				model.AddMappingsFromAssembly(typeof(Mappings.Development.VersionMap).Assembly);
-				model.Conventions.AddFromAssemblyOf<Conventions.ReferenceConvention>();
+				model.Conventions.AddFromAssemblyOf<ReferenceConvention>();
 
 				model.Configure(c);
 			});
@@ -30,7 +30,7 @@ namespace RENTELIO.Domain.Persistence
 				.ConnectionString(c => c.FromConnectionStringWithKey(connectionStringKey)))
 				.Mappings(m => m.FluentMappings
 					.AddFromAssemblyOf<Mappings.Development.VersionMap>()
-					.Conventions.AddFromAssemblyOf<Conventions.ReferenceConvention>())
+					.Conventions.AddFromAssemblyOf<ReferenceConvention>())
 				.BuildSessionFactory();			
 		}
 	}

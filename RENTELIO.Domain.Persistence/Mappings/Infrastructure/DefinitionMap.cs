@@ -5,7 +5,7 @@ using System.Linq.Expressions;
 
 namespace RENTELIO.Domain.Persistence.Mappings.Infrastructure
 {
-	public class DefinitionMap : EntityMap<Domain.Infrastructure.Definition> {
+	public class DefinitionMap : EntityMap<Definition> {
 		public const string DiscriminatorColumn = "Type";		
 
 		public DefinitionMap()

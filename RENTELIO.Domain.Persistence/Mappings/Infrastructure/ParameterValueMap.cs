@@ -12,7 +12,7 @@ namespace RENTELIO.Domain.Persistence.Mappings.Infrastructure
 		{
 			DiscriminateSubClassesOnColumn(DiscriminatorColumn);
 			References(x => x.Parameter).Class<Parameter>();
-			References(x => x.Definition).Class<Domain.Infrastructure.Definition>();
+			References(x => x.Definition).Class<Definition>();
 			Map(x => x.SerializedValue).CustomSqlType("text");
 		}
 	}
