@@ -15,7 +15,7 @@ namespace RENTELIO.Execution.Support.PackageHandling
         public string OriginalPackagePath { get; private set; }
         public IEnumerable<ParameterValueInfo> GetPackageRelatedParameterValues()
         {
-            return new[] { ParameterValueInfo.CreateAdditionalParameterValue("PackagePath", PackagePath) };
+            return new[] { ParameterValueInfo.CreateAdditionalParameterValue(ParameterValueInfo.ReservedParameterNames.PackagePath, PackagePath) };
         }
     }
 }
