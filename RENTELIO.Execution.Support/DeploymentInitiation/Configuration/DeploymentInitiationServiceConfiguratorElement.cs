@@ -23,7 +23,7 @@ namespace RENTELIO.Execution.Support.DeploymentInitiation.Configuration
 
         #region Inherited Operations
 
-        protected override void DeserializeElement(System.Xml.XmlReader reader, bool serializeCollectionKey)
+        protected override void DeserializeElement(XmlReader reader, bool serializeCollectionKey)
         {
             try
             {
