@@ -99,7 +99,7 @@ namespace RENTELIO.Execution.Controller
                 catch (Exception ex)
                 {
                     LogStageStartError(locationDeactivationScript.DeploymentUniqueIdentifier, "Deactivation", locationDeactivationScript.LocationId, ex);
-                    NotifyDeactivationCompleted(locationDeactivationScript.DeploymentUniqueIdentifier, locationDeactivationScript.LocationId, GerenalDeactivationErrorMessage, true);
+                    NotifyDeactivationCompleted(locationDeactivationScript.DeploymentUniqueIdentifier, locationDeactivationScript.LocationId, GeneralDeactivationErrorMessage, true);
                 }
                 finally
                 {
@@ -291,7 +291,7 @@ namespace RENTELIO.Execution.Controller
 
         #region Constants
 
-        private const string GerenalDeactivationErrorMessage = "The Deactivation failed due to a previous error";
+        private const string GeneralDeactivationErrorMessage = "The Deactivation failed due to a previous error";
         private const string GeneralDeploymentErrorMessage = "The Deployment failed due to a previous error";
         private const string GeneralActivationErrorMessage = "The Activation failed due to a previous error";
 
