@@ -170,8 +170,8 @@ namespace RENTELIO.Execution.Controller
 
         private void OnDeploymentDone(IDeploymentState deploymentState, int locationId, bool error = false)
         {
-            int remainingDeactivations = deploymentState.NotifyDeploymentCompleted(locationId, error);
-            if (remainingDeactivations == 0)
+            int remainingDeployments = deploymentState.NotifyDeploymentCompleted(locationId, error);
+            if (remainingDeployments == 0)
             {
                 StartActivation(deploymentState);
             }
@@ -227,8 +227,8 @@ namespace RENTELIO.Execution.Controller
 
         private void OnActivationDone(IDeploymentState deploymentState, int locationId, bool error = false)
         {
-            int remainingDeactivations = deploymentState.NotifyActivationCompleted(locationId, error);
-            if (remainingDeactivations == 0)
+            int remainingActivations = deploymentState.NotifyActivationCompleted(locationId, error);
+            if (remainingActivations == 0)
             {
                 EndDeployment(deploymentState);
             }
