@@ -87,14 +87,14 @@ namespace RENTELIO.Execution.Controller
         {
             foreach (LocationDeactivationScript locationDeactivationScript in deploymentState.DeactivationScripts)
             {
-                IAgentService agentLocator = null;
+                IAgentService agentService = null;
                 try
                 {
                     var location = Locations.GetById(locationDeactivationScript.LocationId);
 
-                    agentLocator = AgentServiceProxyFactory.Instance.Create(location.DeploymentAgent);
+                    agentService = AgentServiceProxyFactory.Instance.Create(location.DeploymentAgent);
 
-                    agentLocator.StartDeactivation(locationDeactivationScript);
+                    agentService.StartDeactivation(locationDeactivationScript);
                 }
                 catch (Exception ex)
                 {
@@ -103,8 +103,8 @@ namespace RENTELIO.Execution.Controller
                 }
                 finally
                 {
-                    if (agentLocator != null)
-                        AgentServiceProxyFactory.Instance.Dispose(agentLocator);
+                    if (agentService != null)
+                        AgentServiceProxyFactory.Instance.Dispose(agentService);
                 }
             }
         }
@@ -125,16 +125,16 @@ namespace RENTELIO.Execution.Controller
         {
             foreach (LocationDeploymentScript locationDeploymentScript in deploymentState.DeploymentScripts)
             {
-                IAgentService agentLocator = null;
+                IAgentService agentService = null;
                 try
                 {
                     if (!deploymentState.LocationHasErrors(locationDeploymentScript.LocationId))
                     {
                         var location = Locations.GetById(locationDeploymentScript.LocationId);
 
-                        agentLocator = AgentServiceProxyFactory.Instance.Create(location.DeploymentAgent);
+                        agentService = AgentServiceProxyFactory.Instance.Create(location.DeploymentAgent);
 
-                        agentLocator.StartDeployment(locationDeploymentScript);
+                        agentService.StartDeployment(locationDeploymentScript);
                     }
                     else
                     {
@@ -148,8 +148,8 @@ namespace RENTELIO.Execution.Controller
                 }
                 finally
                 {
-                    if (agentLocator != null)
-                        AgentServiceProxyFactory.Instance.Dispose(agentLocator);
+                    if (agentService != null)
+                        AgentServiceProxyFactory.Instance.Dispose(agentService);
                 }
             }
         }
@@ -181,16 +181,16 @@ namespace RENTELIO.Execution.Controller
         {
             foreach (LocationActivationScript locationActivationScript in deploymentState.ActivationScripts)
             {
-                IAgentService agentLocator = null;
+                IAgentService agentService = null;
                 try
                 {
                     if (!deploymentState.LocationHasErrors(locationActivationScript.LocationId))
                     {
                         var location = Locations.GetById(locationActivationScript.LocationId);
 
-                        agentLocator = AgentServiceProxyFactory.Instance.Create(location.DeploymentAgent);
+                        agentService = AgentServiceProxyFactory.Instance.Create(location.DeploymentAgent);
 
-                        agentLocator.StartActivation(locationActivationScript);
+                        agentService.StartActivation(locationActivationScript);
                     }
                     else
                     {
@@ -204,8 +204,8 @@ namespace RENTELIO.Execution.Controller
                 }
                 finally
                 {
-                    if (agentLocator != null)
-                        AgentServiceProxyFactory.Instance.Dispose(agentLocator);
+                    if (agentService != null)
+                        AgentServiceProxyFactory.Instance.Dispose(agentService);
                 }
             }
         }
