@@ -18,12 +18,12 @@ namespace RENTELIO.Execution.Controller.Support
       graph.AddVertexRange(affectedVersions.Select(x => x.Component));
       foreach (IVersion version in affectedVersions)
       {
-        foreach (IComponent dependantComponent in version.DependsOn)
+        foreach (IComponent dependency in version.DependsOn)
         {
-          if (graph.ContainsVertex(dependantComponent))
+          if (graph.ContainsVertex(dependency))
           {
             graph.AddEdge(new Edge<IComponent>(version.Component,
-              dependantComponent));
+              dependency));
           }
         }
       }
