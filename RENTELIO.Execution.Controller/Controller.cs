@@ -87,24 +87,24 @@ namespace RENTELIO.Execution.Controller
         {
             foreach (LocationDeactivationScript locationDeactivationScript in deploymentState.DeactivationScripts)
             {
-                IAgentService agentLocator = null;
+                IAgentService agentService = null;
                 try
                 {
                     var location = Locations.GetById(locationDeactivationScript.LocationId);
 
-                    agentLocator = AgentServiceProxyFactory.Instance.Create(location.DeploymentAgent);
+                    agentService = AgentServiceProxyFactory.Instance.Create(location.DeploymentAgent);
 
-                    agentLocator.StartDeactivation(locationDeactivationScript);
+                    agentService.StartDeactivation(locationDeactivationScript);
                 }
                 catch (Exception ex)
                 {
                     LogStageStartError(locationDeactivationScript.DeploymentUniqueIdentifier, "Deactivation", locationDeactivationScript.LocationId, ex);
-                    NotifyDeactivationCompleted(locationDeactivationScript.DeploymentUniqueIdentifier, locationDeactivationScript.LocationId, GerenalDeactivationErrorMessage, true);
+                    NotifyDeactivationCompleted(locationDeactivationScript.DeploymentUniqueIdentifier, locationDeactivationScript.LocationId, GeneralDeactivationErrorMessage, true);
                 }
                 finally
                 {
-                    if (agentLocator != null)
-                        AgentServiceProxyFactory.Instance.Dispose(agentLocator);
+                    if (agentService != null)
+                        AgentServiceProxyFactory.Instance.Dispose(agentService);
                 }
             }
         }
@@ -125,16 +125,16 @@ namespace RENTELIO.Execution.Controller
         {
             foreach (LocationDeploymentScript locationDeploymentScript in deploymentState.DeploymentScripts)
             {
-                IAgentService agentLocator = null;
+                IAgentService agentService = null;
                 try
                 {
                     if (!deploymentState.LocationHasErrors(locationDeploymentScript.LocationId))
                     {
                         var location = Locations.GetById(locationDeploymentScript.LocationId);
 
-                        agentLocator = AgentServiceProxyFactory.Instance.Create(location.DeploymentAgent);
+                        agentService = AgentServiceProxyFactory.Instance.Create(location.DeploymentAgent);
 
-                        agentLocator.StartDeployment(locationDeploymentScript);
+                        agentService.StartDeployment(locationDeploymentScript);
                     }
                     else
                     {
@@ -148,8 +148,8 @@ namespace RENTELIO.Execution.Controller
                 }
                 finally
                 {
-                    if (agentLocator != null)
-                        AgentServiceProxyFactory.Instance.Dispose(agentLocator);
+                    if (agentService != null)
+                        AgentServiceProxyFactory.Instance.Dispose(agentService);
                 }
             }
         }
@@ -170,8 +170,8 @@ namespace RENTELIO.Execution.Controller
 
         private void OnDeploymentDone(IDeploymentState deploymentState, int locationId, bool error = false)
         {
-            int remainingDeactivations = deploymentState.NotifyDeploymentCompleted(locationId, error);
-            if (remainingDeactivations == 0)
+            int remainingDeployments = deploymentState.NotifyDeploymentCompleted(locationId, error);
+            if (remainingDeployments == 0)
             {
                 StartActivation(deploymentState);
             }
@@ -181,16 +181,16 @@ namespace RENTELIO.Execution.Controller
         {
             foreach (LocationActivationScript locationActivationScript in deploymentState.ActivationScripts)
             {
-                IAgentService agentLocator = null;
+                IAgentService agentService = null;
                 try
                 {
                     if (!deploymentState.LocationHasErrors(locationActivationScript.LocationId))
                     {
                         var location = Locations.GetById(locationActivationScript.LocationId);
 
-                        agentLocator = AgentServiceProxyFactory.Instance.Create(location.DeploymentAgent);
+                        agentService = AgentServiceProxyFactory.Instance.Create(location.DeploymentAgent);
 
-                        agentLocator.StartActivation(locationActivationScript);
+                        agentService.StartActivation(locationActivationScript);
                     }
                     else
                     {
@@ -204,8 +204,8 @@ namespace RENTELIO.Execution.Controller
                 }
                 finally
                 {
-                    if (agentLocator != null)
-                        AgentServiceProxyFactory.Instance.Dispose(agentLocator);
+                    if (agentService != null)
+                        AgentServiceProxyFactory.Instance.Dispose(agentService);
                 }
             }
         }
@@ -227,8 +227,8 @@ namespace RENTELIO.Execution.Controller
 
         private void OnActivationDone(IDeploymentState deploymentState, int locationId, bool error = false)
         {
-            int remainingDeactivations = deploymentState.NotifyActivationCompleted(locationId, error);
-            if (remainingDeactivations == 0)
+            int remainingActivations = deploymentState.NotifyActivationCompleted(locationId, error);
+            if (remainingActivations == 0)
             {
                 EndDeployment(deploymentState);
             }
@@ -291,7 +291,7 @@ namespace RENTELIO.Execution.Controller
 
         #region Constants
 
-        private const string GerenalDeactivationErrorMessage = "The Deactivation failed due to a previous error";
+        private const string GeneralDeactivationErrorMessage = "The Deactivation failed due to a previous error";
         private const string GeneralDeploymentErrorMessage = "The Deployment failed due to a previous error";
         private const string GeneralActivationErrorMessage = "The Activation failed due to a previous error";
 
