@@ -30,7 +30,7 @@ namespace RENTELIO.Domain.Development
 		
 		void AddDependency(IComponent component);
 
-		void RemoveDepedency(IComponent component);
+		void RemoveDependency(IComponent component);
 		
 		IVersion CreateCopy();
 	}

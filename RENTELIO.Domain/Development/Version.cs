@@ -113,7 +113,7 @@ namespace RENTELIO.Domain.Development
 			return found;
 		}
 		
-		public virtual void RemoveDepedency(IComponent component)
+		public virtual void RemoveDependency(IComponent component)
 		{
 			if (dependsOn.Contains(component)) {
 				dependsOn.Remove(component);

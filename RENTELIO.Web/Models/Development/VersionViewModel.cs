@@ -142,7 +142,7 @@ namespace RENTELIO.Web.Models.Development {
 			var dependenciesToAddIds = selectedDependenciesIds.Where(x => model.DependsOn.Count(y => y.Id == x) == 0).ToArray();
 
 			foreach (var x in dependenciesToRemove)
-				model.RemoveDepedency(x);
+				model.RemoveDependency(x);
 			foreach (var x in availableDependencies.Where(x => dependenciesToAddIds.Contains(x.Id)))
 				model.AddDependency(x);
 		}
