@@ -29,15 +29,15 @@ namespace RENTELIO.Domain.Audit
             DeactivationTemplate = Version.Component.ActivationDeactivationDefinition.DeactivationTemplate;
             DeploymentTemplate = Version.DeploymentDefinition.DeploymentTemplate;
 
-            foreach (var parameterValue in Version.Component.ActivationDeactivationDefinition.GetActivationParamaterValues(ReleaseDeploymentLog.Environment))
+            foreach (var parameterValue in Version.Component.ActivationDeactivationDefinition.GetActivationParameterValues(ReleaseDeploymentLog.Environment))
             {
                 parameters.Add(new ActivationParameterDeploymentLog(this, parameterValue));
             }
-            foreach (var parameterValue in Version.Component.ActivationDeactivationDefinition.GetDeactivationParamaterValues(ReleaseDeploymentLog.Environment))
+            foreach (var parameterValue in Version.Component.ActivationDeactivationDefinition.GetDeactivationParameterValues(ReleaseDeploymentLog.Environment))
             {
                 parameters.Add(new DeactivationParameterDeploymentLog(this, parameterValue));
             }
-            foreach (var parameterValue in Version.DeploymentDefinition.GetDeploymentParamaterValues(ReleaseDeploymentLog.Environment))
+            foreach (var parameterValue in Version.DeploymentDefinition.GetDeploymentParameterValues(ReleaseDeploymentLog.Environment))
             {
                 parameters.Add(new DeploymentParameterDeploymentLog(this, parameterValue));
             }

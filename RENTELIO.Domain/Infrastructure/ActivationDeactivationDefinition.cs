@@ -101,7 +101,7 @@ namespace RENTELIO.Domain.Infrastructure
             }
         }
 
-        public virtual IEnumerable<IParameterValue> GetActivationParamaterValues(Operations.IEnvironment environment)
+        public virtual IEnumerable<IParameterValue> GetActivationParameterValues(Operations.IEnvironment environment)
         {
             var result = new List<IParameterValue>();
 
@@ -123,7 +123,7 @@ namespace RENTELIO.Domain.Infrastructure
             return result;
         }
 
-        public virtual IEnumerable<IParameterValue> GetDeactivationParamaterValues(Operations.IEnvironment environment)
+        public virtual IEnumerable<IParameterValue> GetDeactivationParameterValues(Operations.IEnvironment environment)
         {
             var result = new List<IParameterValue>();
 

@@ -78,7 +78,7 @@ namespace RENTELIO.Domain.Infrastructure
 
         }
 
-        public virtual IEnumerable<IParameterValue> GetDeploymentParamaterValues(Operations.IEnvironment environment)
+        public virtual IEnumerable<IParameterValue> GetDeploymentParameterValues(Operations.IEnvironment environment)
         {
             var result = new List<IParameterValue>();
 

@@ -12,8 +12,8 @@ namespace RENTELIO.Domain.Infrastructure
 		
 		IDeactivationTemplate DeactivationTemplate { get; set; }
 
-		IEnumerable<IParameterValue> GetActivationParamaterValues(IEnvironment environment);
+		IEnumerable<IParameterValue> GetActivationParameterValues(IEnvironment environment);
 		
-		IEnumerable<IParameterValue> GetDeactivationParamaterValues(IEnvironment environment);
+		IEnumerable<IParameterValue> GetDeactivationParameterValues(IEnvironment environment);
 	}
 }

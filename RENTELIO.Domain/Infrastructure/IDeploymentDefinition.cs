@@ -10,6 +10,6 @@ namespace RENTELIO.Domain.Infrastructure
 		
 		IDeploymentTemplate DeploymentTemplate { get; set; }
 
-		IEnumerable<IParameterValue> GetDeploymentParamaterValues(IEnvironment environment);
+		IEnumerable<IParameterValue> GetDeploymentParameterValues(IEnvironment environment);
 	}
 }

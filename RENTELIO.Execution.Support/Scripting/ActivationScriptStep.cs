@@ -17,13 +17,13 @@ namespace RENTELIO.Execution.Support.Scripting
         }
 
         public ActivationScriptStep(IComponent component, IEnvironment targetEnvironment)
-            : base(component.ActivationDeactivationDefinition.ActivationTemplate, component.ActivationDeactivationDefinition.GetActivationParamaterValues(targetEnvironment))
+            : base(component.ActivationDeactivationDefinition.ActivationTemplate, component.ActivationDeactivationDefinition.GetActivationParameterValues(targetEnvironment))
         {
             Component = new ComponentInfo(component);
         }
 
         public ActivationScriptStep(IComponent component, IEnvironment targetEnvironment, IEnumerable<IServer> targetServers)
-            : base(component.ActivationDeactivationDefinition.ActivationTemplate, component.ActivationDeactivationDefinition.GetActivationParamaterValues(targetEnvironment), targetServers)
+            : base(component.ActivationDeactivationDefinition.ActivationTemplate, component.ActivationDeactivationDefinition.GetActivationParameterValues(targetEnvironment), targetServers)
         {
             Component = new ComponentInfo(component);
         }

@@ -16,7 +16,7 @@ namespace RENTELIO.Execution.Support.Scripting
         }
 
         public DeactivationScriptStep(IComponent component, IEnvironment targetEnvironment)
-            : base(component.ActivationDeactivationDefinition.DeactivationTemplate, component.ActivationDeactivationDefinition.GetDeactivationParamaterValues(targetEnvironment))
+            : base(component.ActivationDeactivationDefinition.DeactivationTemplate, component.ActivationDeactivationDefinition.GetDeactivationParameterValues(targetEnvironment))
         {
             Component = new ComponentInfo(component);
         }

@@ -15,14 +15,14 @@ namespace RENTELIO.Execution.Support.Scripting
         }
 
         public DeploymentScriptStep(IVersion version, IEnvironment targetEnvironment) : 
-            base(version.DeploymentDefinition.DeploymentTemplate, version.DeploymentDefinition.GetDeploymentParamaterValues(targetEnvironment))
+            base(version.DeploymentDefinition.DeploymentTemplate, version.DeploymentDefinition.GetDeploymentParameterValues(targetEnvironment))
         {
             Version = new VersionInfo(version);
             Package = new PackageInfo(version.ActivePackage);
         }
 
         public DeploymentScriptStep(IVersion version, IEnvironment targetEnvironment, IEnumerable<IServer> targetServers) :
-            base(version.DeploymentDefinition.DeploymentTemplate, version.DeploymentDefinition.GetDeploymentParamaterValues(targetEnvironment), targetServers)
+            base(version.DeploymentDefinition.DeploymentTemplate, version.DeploymentDefinition.GetDeploymentParameterValues(targetEnvironment), targetServers)
         {
             Version = new VersionInfo(version);
             Package = new PackageInfo(version.ActivePackage);

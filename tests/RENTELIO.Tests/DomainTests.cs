@@ -80,9 +80,9 @@ namespace RENTELIO.Tests
             var other = bat.CreateDeactivationTemplate("Stop", "", new byte[0]).CreateParameter("Other", "", ParameterType.String);
             Assert.ThrowsAny<DomainException>(() => definition.AddEnvironmentParameterValue(other, environment));
 
-            var values = definition.GetActivationParamaterValues(environment);
+            var values = definition.GetActivationParameterValues(environment);
             Assert.Equal(8080, values.Single(x => x.Parameter == port).IntegerValue);
-            Assert.Equal(80, definition.GetActivationParamaterValues(new Domain.Operations.Environment("Prod", "", user)).Single(x => x.Parameter == port).IntegerValue);
+            Assert.Equal(80, definition.GetActivationParameterValues(new Domain.Operations.Environment("Prod", "", user)).Single(x => x.Parameter == port).IntegerValue);
 
             definition.ActivationTemplate = (IActivationTemplate)bat.CreateActivationTemplate("Other", "", new byte[0]);
             Assert.Empty(definition.DefaultParameterValues);
