@@ -88,7 +88,7 @@ namespace RENTELIO.Domain.Development
 			if (this.Component.Equals(component))
 				throw new InvalidActionException("set dependency on Version's Component owner");
 			
-			if (WillIntroduceCiclicDependency(component))
+			if (WillIntroduceCyclicDependency(component))
 				throw new InvalidActionException("set a ciclic dependency for the Version");
 			
 			if (!dependsOn.Contains(component)) {
@@ -97,7 +97,7 @@ namespace RENTELIO.Domain.Development
 			}
 		}
 		
-		bool WillIntroduceCiclicDependency(IComponent component)
+		bool WillIntroduceCyclicDependency(IComponent component)
 		{
 			var allComponents = 
 				(from version in component.Versions.Cast<IVersion>()
@@ -108,7 +108,7 @@ namespace RENTELIO.Domain.Development
 			
 			var it = allComponents.GetEnumerator();
 			while (found == false && it.MoveNext())
-				found = WillIntroduceCiclicDependency(it.Current);
+				found = WillIntroduceCyclicDependency(it.Current);
 			
 			return found;
 		}
