@@ -8,17 +8,17 @@ namespace RENTELIO.Domain.Audit
 {
 	public abstract class ParameterDeploymentLog : NailsFramework.Persistence.Model<ParameterDeploymentLog>, IParameterDeploymentLog
 	{
-		private static Dictionary<ParameterType, System.Func<IParameterValue, string>> serializiationMethodsMap = new Dictionary<ParameterType, System.Func<IParameterValue, string>>();
+		private static Dictionary<ParameterType, System.Func<IParameterValue, string>> serializationMethodsMap = new Dictionary<ParameterType, System.Func<IParameterValue, string>>();
 		
 		static ParameterDeploymentLog()
 		{
-			serializiationMethodsMap.Add(ParameterType.Boolean, x => ParameterValueSerializer.Serialize(x.BooleanValue));
-			serializiationMethodsMap.Add(ParameterType.DateTime, x => ParameterValueSerializer.Serialize(x.DateTimeValue));
-			serializiationMethodsMap.Add(ParameterType.Decimal, x => ParameterValueSerializer.Serialize(x.DecimalValue));
-			serializiationMethodsMap.Add(ParameterType.Integer, x => ParameterValueSerializer.Serialize(x.IntegerValue));
-			serializiationMethodsMap.Add(ParameterType.String, x => ParameterValueSerializer.Serialize(x.StringValue));
-			serializiationMethodsMap.Add(ParameterType.UniqueIdentifier, x => ParameterValueSerializer.Serialize(x.UniqueIdentifierValue));
-			serializiationMethodsMap.Add(ParameterType.Xml, x => ParameterValueSerializer.Serialize(x.XmlValue));
+			serializationMethodsMap.Add(ParameterType.Boolean, x => ParameterValueSerializer.Serialize(x.BooleanValue));
+			serializationMethodsMap.Add(ParameterType.DateTime, x => ParameterValueSerializer.Serialize(x.DateTimeValue));
+			serializationMethodsMap.Add(ParameterType.Decimal, x => ParameterValueSerializer.Serialize(x.DecimalValue));
+			serializationMethodsMap.Add(ParameterType.Integer, x => ParameterValueSerializer.Serialize(x.IntegerValue));
+			serializationMethodsMap.Add(ParameterType.String, x => ParameterValueSerializer.Serialize(x.StringValue));
+			serializationMethodsMap.Add(ParameterType.UniqueIdentifier, x => ParameterValueSerializer.Serialize(x.UniqueIdentifierValue));
+			serializationMethodsMap.Add(ParameterType.Xml, x => ParameterValueSerializer.Serialize(x.XmlValue));
 		}
 		
 		public virtual int Id { get; private set; }
@@ -39,7 +39,7 @@ namespace RENTELIO.Domain.Audit
         {
         	this.VersionDeploymentLog = versionDeploymentLog;
 			this.ParameterName = parameterValue.Parameter.Name;
-			this.ParameterValue = serializiationMethodsMap[parameterValue.Parameter.Type].Invoke(parameterValue);
+			this.ParameterValue = serializationMethodsMap[parameterValue.Parameter.Type].Invoke(parameterValue);
         }
 		#endregion
 	}
