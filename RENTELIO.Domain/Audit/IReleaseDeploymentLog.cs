@@ -36,7 +36,7 @@ namespace RENTELIO.Domain.Audit
 
 		void Start();
 
-		void End(bool successfull);
+		void End(bool successful);
 
 		void AppendDetails(string detailsMessage);
 	}

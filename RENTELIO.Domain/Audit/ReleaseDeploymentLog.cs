@@ -67,12 +67,12 @@ namespace RENTELIO.Domain.Audit
         	StartTimestamp = ApplicationDateTime.Now;
         }
         
-        public virtual void End(bool successfull)
+        public virtual void End(bool successful)
         {
         	if (Status != DeploymentStatus.Started)
 				throw new InvalidActionException(string.Format("mark the deployment end when it's in {0} status", Status));
         	
-        	Status = (successfull ? DeploymentStatus.Succeeded : DeploymentStatus.Failed);
+        	Status = (successful ? DeploymentStatus.Succeeded : DeploymentStatus.Failed);
         	EndTimestamp = ApplicationDateTime.Now;
         }
         
