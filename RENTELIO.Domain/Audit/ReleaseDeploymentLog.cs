@@ -51,8 +51,8 @@ namespace RENTELIO.Domain.Audit
         	this.Environment = environment;
         	this.Responsible = responsible;
         	
-        	foreach (var release_versions in this.Release.Versions)
-        		versions.Add(new VersionDeploymentLog(this, release_versions));
+        	foreach (var version in this.Release.Versions)
+        		versions.Add(new VersionDeploymentLog(this, version));
         }
         #endregion
         
