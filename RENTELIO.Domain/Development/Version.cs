@@ -100,8 +100,8 @@ namespace RENTELIO.Domain.Development
 		bool WillIntroduceCyclicDependency(IComponent component)
 		{
 			var allComponents = 
-				(from version in component.Versions.Cast<IVersion>()
-				from otherComponent in version.DependsOn.Cast<IComponent>()
+				(from version in component.Versions
+				from otherComponent in version.DependsOn
 				select otherComponent).Distinct();
 			
 			var found = allComponents.Contains(this.Component);
