@@ -7,7 +7,7 @@ namespace RENTELIO.Domain.Operations
 {
 	public class Server : Model<Server>, IServer
 	{
-		private System.Collections.Generic.IList<IServerAssignment> assignments = new System.Collections.Generic.List<IServerAssignment>();
+		private IList<IServerAssignment> assignments = new List<IServerAssignment>();
 
         public virtual int Id { get; private set;}
 
@@ -19,12 +19,12 @@ namespace RENTELIO.Domain.Operations
 
 		public virtual ILocation Location { get; set; }
 
-		public virtual System.Collections.Generic.IEnumerable<IServerAssignment> Assignments
+		public virtual IEnumerable<IServerAssignment> Assignments
 		{
 			get { return assignments; }
 		}
 
-		public virtual System.Collections.Generic.IEnumerable<IEnvironment> Environments
+		public virtual IEnumerable<IEnvironment> Environments
 		{
 			get
 			{ 
@@ -34,7 +34,7 @@ namespace RENTELIO.Domain.Operations
 			}
 		}
 
-		public virtual System.Collections.Generic.IEnumerable<IServerRole> Roles
+		public virtual IEnumerable<IServerRole> Roles
 		{
 			get
 			{
