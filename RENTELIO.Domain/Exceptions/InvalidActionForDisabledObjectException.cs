@@ -5,8 +5,8 @@ namespace RENTELIO.Domain.Exceptions
 	[Serializable]
 	class InvalidActionForDisabledObjectException : InvalidActionException
 	{
-		public InvalidActionForDisabledObjectException(string message, Type objectType)
-			: base(string.Format("Unable to {0} as the {1} is not enabled", message, objectType.Name))
+		public InvalidActionForDisabledObjectException(string action, Type objectType)
+			: base(string.Format("Unable to {0} as the {1} is not enabled", action, objectType.Name))
         {
         }
 	}
