@@ -88,7 +88,7 @@ namespace RENTELIO.Domain.Development
 			if (this.Component.Equals(component))
 				throw new InvalidActionException("set dependency on Version's Component owner");
 			
-			if (WillIntroduceCiclicDependency(component))
+			if (WillIntroduceCyclicDependency(component))
 				throw new InvalidActionException("set a ciclic dependency for the Version");
 			
 			if (!dependsOn.Contains(component)) {
@@ -97,23 +97,23 @@ namespace RENTELIO.Domain.Development
 			}
 		}
 		
-		bool WillIntroduceCiclicDependency(IComponent component)
+		bool WillIntroduceCyclicDependency(IComponent component)
 		{
 			var allComponents = 
-				(from version in component.Versions.Cast<IVersion>()
-				from otherComponent in version.DependsOn.Cast<IComponent>()
+				(from version in component.Versions
+				from otherComponent in version.DependsOn
 				select otherComponent).Distinct();
 			
 			var found = allComponents.Contains(this.Component);
 			
 			var it = allComponents.GetEnumerator();
 			while (found == false && it.MoveNext())
-				found = WillIntroduceCiclicDependency(it.Current);
+				found = WillIntroduceCyclicDependency(it.Current);
 			
 			return found;
 		}
 		
-		public virtual void RemoveDepedency(IComponent component)
+		public virtual void RemoveDependency(IComponent component)
 		{
 			if (dependsOn.Contains(component)) {
 				dependsOn.Remove(component);
