@@ -7,22 +7,22 @@ namespace RENTELIO.Web.Support {
 
 	public static class JQueryExtensions {
 
-		private static readonly Dictionary<string, string> NetToJQueryDatePartFormattersConvertions;
+		private static readonly Dictionary<string, string> NetToJQueryDatePartFormattersConversions;
 
 		static JQueryExtensions() {
-			NetToJQueryDatePartFormattersConvertions = new Dictionary<string, string>();
-			NetToJQueryDatePartFormattersConvertions.Add("d", "d");
-			NetToJQueryDatePartFormattersConvertions.Add("dd", "dd");
-			NetToJQueryDatePartFormattersConvertions.Add("ddd", "D");
-			NetToJQueryDatePartFormattersConvertions.Add("dddd", "DD");
-			NetToJQueryDatePartFormattersConvertions.Add("M", "m");
-			NetToJQueryDatePartFormattersConvertions.Add("MM", "mm");
-			NetToJQueryDatePartFormattersConvertions.Add("MMM", "M");
-			NetToJQueryDatePartFormattersConvertions.Add("MMMM", "MM");
-			NetToJQueryDatePartFormattersConvertions.Add("y", "y");
-			NetToJQueryDatePartFormattersConvertions.Add("yy", "y");
-			NetToJQueryDatePartFormattersConvertions.Add("yyy", "yy");
-			NetToJQueryDatePartFormattersConvertions.Add("yyyy", "yy");
+			NetToJQueryDatePartFormattersConversions = new Dictionary<string, string>();
+			NetToJQueryDatePartFormattersConversions.Add("d", "d");
+			NetToJQueryDatePartFormattersConversions.Add("dd", "dd");
+			NetToJQueryDatePartFormattersConversions.Add("ddd", "D");
+			NetToJQueryDatePartFormattersConversions.Add("dddd", "DD");
+			NetToJQueryDatePartFormattersConversions.Add("M", "m");
+			NetToJQueryDatePartFormattersConversions.Add("MM", "mm");
+			NetToJQueryDatePartFormattersConversions.Add("MMM", "M");
+			NetToJQueryDatePartFormattersConversions.Add("MMMM", "MM");
+			NetToJQueryDatePartFormattersConversions.Add("y", "y");
+			NetToJQueryDatePartFormattersConversions.Add("yy", "y");
+			NetToJQueryDatePartFormattersConversions.Add("yyy", "yy");
+			NetToJQueryDatePartFormattersConversions.Add("yyyy", "yy");
 		}
 
 		public static IHtmlString GetCurrentDateFormat(this HtmlHelper html) {
@@ -30,8 +30,8 @@ namespace RENTELIO.Web.Support {
 			string[] dateParts = CultureInfo.CurrentUICulture.DateTimeFormat.ShortDatePattern.Split(separator);
 			StringBuilder format = new StringBuilder();
 			foreach (string datePart in dateParts) {
-				if (NetToJQueryDatePartFormattersConvertions.ContainsKey(datePart)) {
-					format.Append(NetToJQueryDatePartFormattersConvertions[datePart]);
+				if (NetToJQueryDatePartFormattersConversions.ContainsKey(datePart)) {
+					format.Append(NetToJQueryDatePartFormattersConversions[datePart]);
 					format.Append(separator);
 				}
 			}

@@ -95,7 +95,7 @@ namespace RENTELIO.Web.Models.Development {
 		}
 
 		private void UpdateDeploymentParameterValues(IVersion model) {
-			var existingDeploymentParamterValues = model.DeploymentDefinition.DefaultParameterValues.Cast<IParameterValue>()
+			var existingDeploymentParameterValues = model.DeploymentDefinition.DefaultParameterValues.Cast<IParameterValue>()
 																					.Concat(model.DeploymentDefinition.EnvironmentParameterValues).ToList();
 			foreach (var deploymentParameterValueViewModel in DeploymentParameterValues.Where(x => x.HasValue)) {
 				IParameterValue parameterValue = null;
@@ -113,10 +113,10 @@ namespace RENTELIO.Web.Models.Development {
 
 				if (parameterValue != null) {
 					deploymentParameterValueViewModel.UpdateModel(parameterValue);
-					existingDeploymentParamterValues.Remove(parameterValue);
+					existingDeploymentParameterValues.Remove(parameterValue);
 				}
 			}
-			foreach (var environmentParameterValue in existingDeploymentParamterValues.Where(x => x is IEnvironmentParameterValue).Cast<IEnvironmentParameterValue>())
+			foreach (var environmentParameterValue in existingDeploymentParameterValues.Where(x => x is IEnvironmentParameterValue).Cast<IEnvironmentParameterValue>())
 				model.DeploymentDefinition.RemoveEnvironmentParameterValue(environmentParameterValue);
 		}
 

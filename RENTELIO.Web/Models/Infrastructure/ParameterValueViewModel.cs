@@ -81,10 +81,10 @@ namespace RENTELIO.Web.Models.Infrastructure
 			Environment = "*Default*";
 		}
 
-		public ParameterValueViewModel(IParameter parameter, IEnvironment enviroment)
+		public ParameterValueViewModel(IParameter parameter, IEnvironment environment)
 		{
 			SetParameterProperties(parameter);
-			SetEnvironmentProperties(enviroment);
+			SetEnvironmentProperties(environment);
 		}
 
 		private void SetParameterProperties(IParameter parameter)

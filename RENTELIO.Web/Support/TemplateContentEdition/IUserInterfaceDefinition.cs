@@ -4,7 +4,7 @@ using RENTELIO.Web.Models.Infrastructure;
 namespace RENTELIO.Web.Support.TemplateContentEdition
 {
     /// <summary>
-    /// Represents a user interface definition for editing, displaying and compiling/acceptnig input for converting to binary template content.
+    /// Represents a user interface definition for editing, displaying and compiling/accepting input for converting to binary template content.
     /// </summary>
     public interface IUserInterfaceDefinition
     {

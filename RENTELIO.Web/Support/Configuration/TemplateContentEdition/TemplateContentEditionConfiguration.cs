@@ -11,18 +11,18 @@ namespace RENTELIO.Web.Support.Configuration.TemplateContentEdition
     /// </summary>
     public class TemplateContentEditionConfiguration : ConfigurationElement
     {
-        private const string TemplateContentEditorViewsBasePathAttibute = "templateContentEditorViewsBasePath";
+        private const string TemplateContentEditorViewsBasePathAttribute = "templateContentEditorViewsBasePath";
         private const string BinaryConverterAssembliesElement = "inspectAssembliesForBinaryConverters";
 
         /// <summary>
         /// Gets the TemplateContentEditorViewsBasePath. 
         /// </summary>
-        [ConfigurationProperty(TemplateContentEditorViewsBasePathAttibute)]
+        [ConfigurationProperty(TemplateContentEditorViewsBasePathAttribute)]
         public string TemplateContentEditorViewsBasePath
         {
             get
             {
-                return (string)this[TemplateContentEditorViewsBasePathAttibute];
+                return (string)this[TemplateContentEditorViewsBasePathAttribute];
             }
         }
 
