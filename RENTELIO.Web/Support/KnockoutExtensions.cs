@@ -16,9 +16,9 @@ namespace RENTELIO.Web.Support
 				dictionary = new Dictionary<string, object>();
 			if (!dictionary.ContainsKey("data-bind"))
 				dictionary.Add("data-bind", string.Empty);
-			string s = dictionary["data-bind"].ToString();
-			s += (string.IsNullOrEmpty(s) ? "" : ", ") + string.Format("{0}: {1}", bindingName, (expression.Body as MemberExpression).Member.Name);
-			dictionary["data-bind"] = s;
+			string dataBind = dictionary["data-bind"].ToString();
+			dataBind += (string.IsNullOrEmpty(dataBind) ? "" : ", ") + string.Format("{0}: {1}", bindingName, (expression.Body as MemberExpression).Member.Name);
+			dictionary["data-bind"] = dataBind;
 			return dictionary;
 		}
 
