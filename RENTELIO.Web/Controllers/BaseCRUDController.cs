@@ -86,7 +86,7 @@ namespace RENTELIO.Web.Controllers
 
             try
             {
-                var model = this.CreateModel((TViewModel) viewModel);
+                var model = this.CreateModel(viewModel);
                 viewModel.UpdateModel(model);
                 this.Entities.Put(model);
 

@@ -51,7 +51,7 @@ namespace RENTELIO.Web.Models.Infrastructure
 			MultipleServersSupport = model.MultipleServersSupport;
 			if (model.Type != null)
 			{
-				TemplateTypeId = new Nullable<int>(model.Type.Id);
+				TemplateTypeId = model.Type.Id;
 				TemplateType = model.Type.Name;
 				ContentEditor = TemplateContentEditorRegistry.Instance.GetEditor(model.Type);
 				Content = ContentEditor.Converter.ToString(model.Content);
