@@ -76,8 +76,7 @@ namespace RENTELIO.Web.Support
 		{
 			var newHtmlHelper = new HtmlHelper<TChild>(htmlHelper.ViewContext, new ViewDataContainer<TChild>());
 			newHtmlHelper.ViewData.TemplateInfo.HtmlFieldPrefix = htmlFieldPrefix;
-			var result = newHtmlHelper.Partial(partialViewName, child);
-			return result;
+			return newHtmlHelper.Partial(partialViewName, child);
 		}
 	}
 }

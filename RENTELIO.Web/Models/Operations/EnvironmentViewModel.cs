@@ -59,14 +59,12 @@ namespace RENTELIO.Web.Models.Operations
             model.Enabled = this.Enabled;
             model.IsProduction = this.IsProduction;
             model.Responsible = availableUsers.SingleOrDefault(x => x.Id == this.ResponsibleId.Value);
-            var removedAssignment = RemovedAssignments;
-            foreach (var assignmentModel in removedAssignment)
+            foreach (var assignmentModel in RemovedAssignments)
             {
                 IServerAssignment assignment = model.Assignments.SingleOrDefault(x => x.Id == assignmentModel.Id);
                 model.Unassign(assignment.Server, assignment.ServerRole);
             }
-            var insertedAssignment = InsertedAssignments;
-            foreach (var assignmentModel in insertedAssignment)
+            foreach (var assignmentModel in InsertedAssignments)
             {
                 model.Assign(GetServer(assignmentModel), GetServerRole(assignmentModel));
             }

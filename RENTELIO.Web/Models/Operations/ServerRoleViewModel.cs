@@ -96,7 +96,7 @@ namespace RENTELIO.Web.Models.Operations
 
 		private IEnvironment GetEnvironment(ServerAssignmentViewModel assignment)
 		{
-			return availableEnvironments.SingleOrDefault(x => x.Id == assignment.EnvironmentId); ;
+			return availableEnvironments.SingleOrDefault(x => x.Id == assignment.EnvironmentId);
 		}
 	}
 }
