@@ -24,7 +24,7 @@ namespace RENTELIO.Web.Support
             public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
             {
                 var date = (DateTime)value;
-                writer.WriteValue(date.ToString(System.Globalization.CultureInfo.CurrentUICulture.DateTimeFormat.ShortDatePattern));
+                writer.WriteValue(date.ToString(CultureInfo.CurrentUICulture.DateTimeFormat.ShortDatePattern));
             }
         }
     }

@@ -224,11 +224,11 @@ namespace RENTELIO.Web.Models.Development
 					.Select(x => new ServerRoleViewModel(x));
 			}
 		}
-		public void SetAvailableServerRoles(IEnumerable<RENTELIO.Domain.Operations.ServerRole> availableServerRoles)
+		public void SetAvailableServerRoles(IEnumerable<ServerRole> availableServerRoles)
 		{
 			this.availableServerRoles = availableServerRoles;
 		}
-		private IEnumerable<RENTELIO.Domain.Operations.ServerRole> availableServerRoles;
+		private IEnumerable<ServerRole> availableServerRoles;
 
 		[JsonIgnore]
 		public IEnumerable<TemplateViewModel> AvailableActivationTemplates
@@ -240,11 +240,11 @@ namespace RENTELIO.Web.Models.Development
 					.Select(x => new TemplateViewModel(x));
 			}
 		}
-		public void SetAvailableActivationTemplates(IEnumerable<RENTELIO.Domain.Infrastructure.ActivationTemplate> availableActivationTemplates)
+		public void SetAvailableActivationTemplates(IEnumerable<ActivationTemplate> availableActivationTemplates)
 		{
 			this.availableActivationTemplates = availableActivationTemplates;
 		}
-		private IEnumerable<RENTELIO.Domain.Infrastructure.ActivationTemplate> availableActivationTemplates;
+		private IEnumerable<ActivationTemplate> availableActivationTemplates;
 
 		[JsonIgnore]
 		public IEnumerable<TemplateViewModel> AvailableDeactivationTemplates
@@ -256,17 +256,17 @@ namespace RENTELIO.Web.Models.Development
 					.Select(x => new TemplateViewModel(x));
 			}
 		}
-		public void SetAvailableDeactivationTemplates(IEnumerable<RENTELIO.Domain.Infrastructure.DeactivationTemplate> availableDeactivationTemplates)
+		public void SetAvailableDeactivationTemplates(IEnumerable<DeactivationTemplate> availableDeactivationTemplates)
 		{
 			this.availableDeactivationTemplates = availableDeactivationTemplates;
 		}
-		private IEnumerable<RENTELIO.Domain.Infrastructure.DeactivationTemplate> availableDeactivationTemplates;
+		private IEnumerable<DeactivationTemplate> availableDeactivationTemplates;
 
-		public void SetAvailableEnvironments(IEnumerable<RENTELIO.Domain.Operations.Environment> availableEnvironments)
+		public void SetAvailableEnvironments(IEnumerable<Environment> availableEnvironments)
 		{
 			this.availableEnvironments = availableEnvironments;
 		}
-		private IEnumerable<RENTELIO.Domain.Operations.Environment> availableEnvironments;
+		private IEnumerable<Environment> availableEnvironments;
 		#endregion
 
 		#region Private Getters
