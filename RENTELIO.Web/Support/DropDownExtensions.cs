@@ -51,7 +51,7 @@ namespace RENTELIO.Web.Support
         {
             var dictionaryOfEnumValues = enumType.GetEnumDescriptions();
 
-            return htmlHelper.DropDownListFor(expression, new SelectList(dictionaryOfEnumValues, "Key", "Value", selectedValue), "Select...", htmlAttributes.DecorateWithClass("combo-box"));
+            return htmlHelper.DropDownListFor(expression, new SelectList(dictionaryOfEnumValues, "Key", "Value", selectedValue), "Select...", htmlAttributes.DecorateWithClass(Styling.ComboBoxClass));
         }
 
         public static MvcHtmlString DropDownListForEntity<TModel, TProperty, TReferencedEntityViewModel>(this HtmlHelper<TModel> htmlHelper, Expression<Func<TModel, TProperty>> expression, IEnumerable<TReferencedEntityViewModel> values, int? selectedId, object htmlAttributes) where TReferencedEntityViewModel : INamedViewModel
@@ -64,7 +64,7 @@ namespace RENTELIO.Web.Support
             var selectListItems =
                 values.Select(x => new SelectListItem {Value = x.Id.ToString(), Text = x.Name, Selected = (x.Id == selectedId.GetValueOrDefault() && selectedId.HasValue)}).ToArray();
 
-            return htmlHelper.DropDownListFor(expression, selectListItems, "Select...", htmlAttributes.DecorateWithClass("combo-box") );
+            return htmlHelper.DropDownListFor(expression, selectListItems, "Select...", htmlAttributes.DecorateWithClass(Styling.ComboBoxClass) );
         }
     }
 }

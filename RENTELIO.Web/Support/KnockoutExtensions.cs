@@ -24,12 +24,12 @@ namespace RENTELIO.Web.Support
 
 		public static MvcHtmlString KOTextBoxFor<TModel, TValue>(this HtmlHelper<TModel> html, Expression<Func<TModel, TValue>> expression)
 		{
-			return html.TextBoxFor(expression, DecorateHtmlAttributesWithDataBind(expression, new RouteValueDictionary().DecorateWithClass("text-box"), "value"));
+			return html.TextBoxFor(expression, DecorateHtmlAttributesWithDataBind(expression, new RouteValueDictionary().DecorateWithClass(Styling.TextBoxClass), "value"));
 		}
 
 		public static MvcHtmlString KOTextAreaFor<TModel, TValue>(this HtmlHelper<TModel> html, Expression<Func<TModel, TValue>> expression, object htmlAttributes = null)
 		{
-			return html.TextAreaFor(expression, DecorateHtmlAttributesWithDataBind(expression, HtmlHelper.AnonymousObjectToHtmlAttributes(htmlAttributes).DecorateWithClass("text-box", "multi-line"), "value"));
+			return html.TextAreaFor(expression, DecorateHtmlAttributesWithDataBind(expression, HtmlHelper.AnonymousObjectToHtmlAttributes(htmlAttributes).DecorateWithClass(Styling.TextBoxClass, Styling.MultiLineClass), "value"));
 		}
 
 		public static MvcHtmlString KOHiddenFor<TModel, TValue>(this HtmlHelper<TModel> html, Expression<Func<TModel, TValue>> expression)
