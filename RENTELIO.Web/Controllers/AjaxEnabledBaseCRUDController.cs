@@ -1,8 +1,4 @@
-using RENTELIO.Domain;
-using RENTELIO.Support.Exceptions;
 using System.Web.Mvc;
-using RENTELIO.Web.Models;
-using RENTELIO.Web.Support.Ajax;
 
 namespace RENTELIO.Web.Controllers
 {

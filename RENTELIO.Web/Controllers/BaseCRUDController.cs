@@ -1,5 +1,4 @@
 using System.Reflection;
-using RENTELIO.Support.Exceptions;
 using System;
 
 namespace RENTELIO.Web.Controllers

@@ -1,7 +1,4 @@
-using RENTELIO.Domain.Operations;
 using System.Linq;
-using RENTELIO.Web.Support;
-using RENTELIO.Domain.Users;
 
 namespace RENTELIO.Web.Controllers
 {

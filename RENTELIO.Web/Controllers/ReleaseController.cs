@@ -1,9 +1,5 @@
-using RENTELIO.Web.Models.Development;
-using RENTELIO.Domain.Development;
 using System.Linq;
 using System;
-using RENTELIO.Web.Support;
-using RENTELIO.Domain.Users;
 
 namespace RENTELIO.Web.Controllers
 {

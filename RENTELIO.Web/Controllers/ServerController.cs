@@ -1,8 +1,3 @@
-using RENTELIO.Web.Models.Operations;
-using System.Linq;
-using RENTELIO.Web.Support;
-using RENTELIO.Domain.Users;
-
 namespace RENTELIO.Web.Controllers
 {
     using System.Collections.Generic;

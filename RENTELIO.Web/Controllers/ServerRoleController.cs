@@ -1,8 +1,4 @@
-using RENTELIO.Web.Models.Operations;
 using System.Linq;
-using RENTELIO.Domain.Operations;
-using RENTELIO.Web.Support;
-using RENTELIO.Domain.Users;
 
 namespace RENTELIO.Web.Controllers
 {

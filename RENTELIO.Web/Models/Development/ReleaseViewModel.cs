@@ -1,5 +1,3 @@
-using RENTELIO.Domain.Development;
-
 namespace RENTELIO.Web.Models.Development
 {
     using System.Collections.Generic;

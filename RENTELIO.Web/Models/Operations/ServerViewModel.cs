@@ -1,5 +1,3 @@
-using RENTELIO.Domain.Operations;
-
 namespace RENTELIO.Web.Models.Operations
 {
     using System.Collections.Generic;
