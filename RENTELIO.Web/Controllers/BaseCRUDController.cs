@@ -1,5 +1,4 @@
 using System.Reflection;
-using RENTELIO.Support.Exceptions;
 using System;
 
 namespace RENTELIO.Web.Controllers
@@ -86,7 +85,7 @@ namespace RENTELIO.Web.Controllers
 
             try
             {
-                var model = this.CreateModel((TViewModel) viewModel);
+                var model = this.CreateModel(viewModel);
                 viewModel.UpdateModel(model);
                 this.Entities.Put(model);
 

@@ -16,20 +16,20 @@ namespace RENTELIO.Web.Support
 				dictionary = new Dictionary<string, object>();
 			if (!dictionary.ContainsKey("data-bind"))
 				dictionary.Add("data-bind", string.Empty);
-			string s = dictionary["data-bind"].ToString();
-			s += (string.IsNullOrEmpty(s) ? "" : ", ") + string.Format("{0}: {1}", bindingName, (expression.Body as MemberExpression).Member.Name);
-			dictionary["data-bind"] = s;
+			string dataBind = dictionary["data-bind"].ToString();
+			dataBind += (string.IsNullOrEmpty(dataBind) ? "" : ", ") + string.Format("{0}: {1}", bindingName, (expression.Body as MemberExpression).Member.Name);
+			dictionary["data-bind"] = dataBind;
 			return dictionary;
 		}
 
 		public static MvcHtmlString KOTextBoxFor<TModel, TValue>(this HtmlHelper<TModel> html, Expression<Func<TModel, TValue>> expression)
 		{
-			return html.TextBoxFor(expression, DecorateHtmlAttributesWithDataBind(expression, new RouteValueDictionary().DecorateWithClass("text-box"), "value"));
+			return html.TextBoxFor(expression, DecorateHtmlAttributesWithDataBind(expression, new RouteValueDictionary().DecorateWithClass(Styling.TextBoxClass), "value"));
 		}
 
 		public static MvcHtmlString KOTextAreaFor<TModel, TValue>(this HtmlHelper<TModel> html, Expression<Func<TModel, TValue>> expression, object htmlAttributes = null)
 		{
-			return html.TextAreaFor(expression, DecorateHtmlAttributesWithDataBind(expression, HtmlHelper.AnonymousObjectToHtmlAttributes(htmlAttributes).DecorateWithClass("text-box", "multi-line"), "value"));
+			return html.TextAreaFor(expression, DecorateHtmlAttributesWithDataBind(expression, HtmlHelper.AnonymousObjectToHtmlAttributes(htmlAttributes).DecorateWithClass(Styling.TextBoxClass, Styling.MultiLineClass), "value"));
 		}
 
 		public static MvcHtmlString KOHiddenFor<TModel, TValue>(this HtmlHelper<TModel> html, Expression<Func<TModel, TValue>> expression)
@@ -76,8 +76,7 @@ namespace RENTELIO.Web.Support
 		{
 			var newHtmlHelper = new HtmlHelper<TChild>(htmlHelper.ViewContext, new ViewDataContainer<TChild>());
 			newHtmlHelper.ViewData.TemplateInfo.HtmlFieldPrefix = htmlFieldPrefix;
-			var result = newHtmlHelper.Partial(partialViewName, child);
-			return result;
+			return newHtmlHelper.Partial(partialViewName, child);
 		}
 	}
 }
