@@ -17,7 +17,7 @@ namespace RENTELIO.Execution.Agent
 			return additionalParameterValues;
 		}
 
-		protected void NotifyControllerCommnunicationError(Exception exception)
+		protected void NotifyControllerCommunicationError(Exception exception)
 		{
 			Nails.Log.Error(string.Format("Unable to notify the Controller the end of the {0} of deployment {1} in location {2}", typeof(TScript).Name, this.Script.DeploymentUniqueIdentifier, this.Script.LocationId), exception);
 		}

@@ -49,7 +49,7 @@ namespace RENTELIO.Execution.Agent
 			}
 			catch (Exception ex)
 			{
-				this.NotifyControllerCommnunicationError(ex);
+				this.NotifyControllerCommunicationError(ex);
 			}
 			finally
 			{

@@ -8,12 +8,12 @@ namespace RENTELIO.Execution.Agent.PackageHandling
 		public string SourceFilePath { get; private set; }
 		public string TargetDirectoryPath { get; private set; }
 
-		public ZIPPackageHandlingToken(string tempPath, string packagePath, string targetDirectoyrSubpath)
+		public ZIPPackageHandlingToken(string tempPath, string packagePath, string targetDirectorySubpath)
 			: base(tempPath, packagePath)
 		{
 			this.SourceFilePath = packagePath;
 
-			this.TargetDirectoryPath = this.PackagePath = Path.Combine(this.TempPath, targetDirectoyrSubpath);
+			this.TargetDirectoryPath = this.PackagePath = Path.Combine(this.TempPath, targetDirectorySubpath);
 		}
 	}
 }
