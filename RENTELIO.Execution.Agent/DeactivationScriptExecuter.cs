@@ -29,7 +29,7 @@ namespace RENTELIO.Execution.Agent
 		{
 			var additionalParameterValues = new List<ParameterValueInfo>();
 
-			additionalParameterValues.Add(ParameterValueInfo.CreateAdditionalParameterValue("ComponentName", step.Component.Name));
+			additionalParameterValues.Add(ParameterValueInfo.CreateAdditionalParameterValue(ParameterValueInfo.ReservedParameterNames.ComponentName, step.Component.Name));
 
 			return additionalParameterValues;
 		}

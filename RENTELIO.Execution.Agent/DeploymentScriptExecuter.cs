@@ -39,9 +39,9 @@ namespace RENTELIO.Execution.Agent
 		{
 			var additionalParameterValues = new List<ParameterValueInfo>();
 
-			additionalParameterValues.Add(ParameterValueInfo.CreateAdditionalParameterValue("ComponentName", step.Version.Component.Name));
-			additionalParameterValues.Add(ParameterValueInfo.CreateAdditionalParameterValue("VersionName", step.Version.Name));
-			additionalParameterValues.Add(ParameterValueInfo.CreateAdditionalParameterValue("PackageComment", step.Package.Comment));
+			additionalParameterValues.Add(ParameterValueInfo.CreateAdditionalParameterValue(ParameterValueInfo.ReservedParameterNames.ComponentName, step.Version.Component.Name));
+			additionalParameterValues.Add(ParameterValueInfo.CreateAdditionalParameterValue(ParameterValueInfo.ReservedParameterNames.VersionName, step.Version.Name));
+			additionalParameterValues.Add(ParameterValueInfo.CreateAdditionalParameterValue(ParameterValueInfo.ReservedParameterNames.PackageComment, step.Package.Comment));
 
 			return additionalParameterValues;
 		}
