@@ -65,7 +65,7 @@ namespace RENTELIO.Execution.Agent.TemplateHandling
 			}
 			catch (Exception ex)
 			{
-				throw new RENTELIO.Execution.Support.TemplateHandling.TemplateHandlingException(ex);
+				throw new TemplateHandlingException(ex);
 			}
 			finally
 			{
