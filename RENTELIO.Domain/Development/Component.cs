@@ -74,7 +74,7 @@ namespace RENTELIO.Domain.Development
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Id.GetHashCode();
         }
 
         public virtual IVersion CreateVersion(string name, string description)

@@ -46,7 +46,7 @@ namespace RENTELIO.Domain.Development
 		
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return Id.GetHashCode();
 		}
 		
         public virtual void SetActive()

@@ -62,7 +62,7 @@ namespace RENTELIO.Domain.Development
 		
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return Id.GetHashCode();
 		}
 		
 		public virtual void SetRelease(IRelease release)

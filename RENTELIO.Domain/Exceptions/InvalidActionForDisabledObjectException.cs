@@ -6,7 +6,7 @@ namespace RENTELIO.Domain.Exceptions
 	class InvalidActionForDisabledObjectException : InvalidActionException
 	{
 		public InvalidActionForDisabledObjectException(string action, Type objectType)
-			: base(string.Format("Unable to {0} as the {1} is not enabled", action, objectType.Name))
+			: base(string.Format("{0} as the {1} is not enabled", action, objectType.Name))
         {
         }
 	}

@@ -105,6 +105,11 @@ namespace RENTELIO.Domain.Infrastructure
         {
             var result = new List<IParameterValue>();
 
+            if (ActivationTemplate == null)
+            {
+                return result;
+            }
+
             IParameterValue parameterValue;
             foreach (var parameter in ActivationTemplate.Parameters)
             {
@@ -126,6 +131,11 @@ namespace RENTELIO.Domain.Infrastructure
         public virtual IEnumerable<IParameterValue> GetDeactivationParameterValues(Operations.IEnvironment environment)
         {
             var result = new List<IParameterValue>();
+
+            if (DeactivationTemplate == null)
+            {
+                return result;
+            }
 
             IParameterValue parameterValue;
             foreach (var parameter in DeactivationTemplate.Parameters)

@@ -53,7 +53,7 @@ namespace RENTELIO.Domain.Infrastructure
 		
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return Id.GetHashCode();
 		}
 		
 		public virtual void RemoveFromTemplate()

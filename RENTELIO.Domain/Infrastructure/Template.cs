@@ -88,7 +88,7 @@ namespace RENTELIO.Domain.Infrastructure
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return Id.GetHashCode();
 		}
     }
 

@@ -71,7 +71,7 @@ namespace RENTELIO.Domain.Operations
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Id.GetHashCode();
         }
 
         public virtual void Assign(IServer server, IServerRole serverRole)

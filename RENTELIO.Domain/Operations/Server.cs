@@ -63,7 +63,7 @@ namespace RENTELIO.Domain.Operations
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return Id.GetHashCode();
 		}
 
 		public virtual void Assign(IEnvironment environment, IServerRole serverRole)

@@ -53,7 +53,7 @@ namespace RENTELIO.Domain.Operations
 		
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return Id.GetHashCode();
 		}
 		
 		public virtual void Assign(IServer server, IEnvironment environment)
