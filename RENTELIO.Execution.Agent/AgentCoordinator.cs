@@ -48,8 +48,8 @@ namespace RENTELIO.Execution.Agent
 			{
 				this.dispatchQueue.CompleteAdding();
 
-				this.mainTask.Wait(TaskWaitTimeout);
-				this.mainTask.Dispose();
+				if (this.mainTask.Wait(TaskWaitTimeout))
+					this.mainTask.Dispose();
 				this.mainTask = null;
 
 				this.dispatchQueue.Dispose();
