@@ -27,7 +27,11 @@ namespace RENTELIO.Execution.Controller.Support
     {
       if (agentServiceProxy is IChannel)
       {
-        (agentServiceProxy as IChannel).Close();
+        var channel = agentServiceProxy as IChannel;
+        if (channel.State == CommunicationState.Faulted)
+          channel.Abort();
+        else
+          channel.Close();
       }
     }
 
