@@ -32,7 +32,10 @@ namespace RENTELIO.Execution.Agent.Service.Support
 			if (controllerServiceProxy is IChannel)
 			{
 				var channel = controllerServiceProxy as IChannel;
-				channel.Close();
+				if (channel.State == CommunicationState.Faulted)
+					channel.Abort();
+				else
+					channel.Close();
 			}
 		}
 
