@@ -13,7 +13,7 @@ namespace RENTELIO.Web.Models.Users
         public string UserName { get; set; }
 
         [Required(ErrorMessage = "You must provide an email address for the User")]
-        [DataType(DataType.EmailAddress, ErrorMessage = "You must provide a valid email address for the User")]
+        [EmailAddress(ErrorMessage = "You must provide a valid email address for the User")]
         public string Email { get; set; }
         public bool Enabled { get; set; }
 
